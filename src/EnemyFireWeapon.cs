@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class EnemyFireWeapon : MonoBehaviour {
+	void Start () {
+	
+	}
+	
+	void Update () {
+		
+	}
+}

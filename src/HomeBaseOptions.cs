@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class HomeBaseOptions : MonoBehaviour {
+	public bool active = true;
+
+	public void Show_Tutorial_Option() {
+	}
+}
