@@ -13,12 +13,12 @@ private float f_Time = 0.1f;
 /// <summary>
 /// fadeTime is ignored here, so the fade-in uses whatever f_Time was set last, 0.1 s at first.
 /// </summary>
-public void CloakOn(int fadeFrom, int fadeTo, float fadeTime) {
+public void CloakOn(int fadeFrom, int fadeTo, float fadeTime = 0.1f) {
 	f_From = fadeFrom;
 	f_To = fadeTo;
 	StartCoroutine(FadeCloakOn());
 }
-public void CloakOff(int fadeFrom, int fadeTo, float fadeTime) {
+public void CloakOff(int fadeFrom, int fadeTo, float fadeTime = 0.1f) {
 	f_From = fadeFrom;
 	f_To = fadeTo;
 	f_Time = fadeTime;

@@ -23,6 +23,7 @@ public class ConquestProgress : MonoBehaviour {
     public enum TutState
     {
         NotDone,
+        NotStarted = NotDone,
         Skipped,
         JustCompleted,
         Done
@@ -30,10 +31,16 @@ public class ConquestProgress : MonoBehaviour {
 
 	public enum MailState {
 		AwaitingNewMail,
+		OLD = AwaitingNewMail,
 		UnExecuted_Unread,
 		Executed_Unread,
 		Executed_Read,
 		Unexecuted_Read
+	}
+
+	// The z-mail events run by TacticalMap.DoMailEvent_0..4; 0 is none.
+	public enum MailEvents {
+		NONE_0
 	}
 
 	public static bool useTouch = true;
@@ -774,7 +781,7 @@ public class ConquestProgress : MonoBehaviour {
 	// RANDOM NUMBER*****************************************************************************************
 	
 	
-	public int GetValidUnusedRandomNumber(int min, int max, int[] checkAgainst) {
+	public int GetValidUnusedRandomNumber(int min, int max, int[] checkAgainst = null) {
 
 		bool allowed = false;
 		int randomElement;
