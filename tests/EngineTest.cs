@@ -28,6 +28,46 @@ public abstract class EngineTest : IDisposable
 
     protected static T Make<T>(string name) where T : Component { return new GameObject(name).AddComponent<T>(); }
 
+    /// <summary>A named object under a parent (a scene's or a prefab's child); its components wake only if the
+    /// parent is in the scene and active.</summary>
+    protected static GameObject Make(string name, Transform parent, params Type[] components)
+    {
+        var go = new GameObject(name);
+        go.transform.SetParent(parent, false);
+        foreach (Type t in components) go.AddComponent(t);
+        return go;
+    }
+
+    /// <summary>A scene object whose inspector fields are set before it wakes, as a loaded scene's are.</summary>
+    protected static T Make<T>(string name, Action<T> fields) where T : Component
+    {
+        var go = new GameObject(name);
+        go.SetActive(false);
+        T c = go.AddComponent<T>();
+        fields(c);
+        go.SetActive(true);
+        return c;
+    }
+
+    /// <summary>The camera and screen markers every screen has (the world is 256 x 192 units), and the persistent
+    /// PROGRESS_PERMANENT with ConquestProgress and its random number table.</summary>
+    protected static ConquestProgress MakeProgress(Action<ConquestProgress> fields = null)
+    {
+        var cam = Make("Main Camera", typeof(Camera), typeof(AudioSource));
+        cam.tag = "MainCamera";
+        cam.transform.position = new Vector3(128f, 96f, -10f);
+        cam.GetComponent<Camera>().orthographicSize = 96f;
+        foreach (string n in new[] { "SE_BL", "Screen_BL" }) Make(n).transform.position = Vector3.zero;
+        foreach (string n in new[] { "SE_TR", "Screen_TR" }) Make(n).transform.position = new Vector3(256f, 192f, 0f);
+        return Make<ConquestProgress>("PROGRESS_PERMANENT", cp =>
+        {
+            cp.gameObject.layer = LayerMask.NameToLayer("DONOTDELETE");
+            cp.gameObject.AddComponent<AudioSource>();
+            cp.randomNumberList = Data("RandomNumberTable.txt");
+            fields?.Invoke(cp);
+        });
+    }
+
     /// <summary>A text asset of the game's data, from src/Data.</summary>
     protected static TextAsset Data(string file)
     {

@@ -43,6 +43,11 @@ namespace UnityEngine
         /// <summary>Clears the world, time, input, the log and the loaded PlayerPrefs, and reseeds Random.</summary>
         public static void Reset()
         {
+            foreach (GameObject go in s_Objects)
+            {
+                go.m_Destroyed = true;
+                foreach (Component c in go.m_Components) c.m_Destroyed = true;
+            }
             s_Objects.Clear(); s_Behaviours.Clear(); s_PendingStart.Clear(); s_Coroutines.Clear();
             s_Invokes.Clear(); s_DestroyQueue.Clear();
             Log.Clear(); Errors.Clear(); LoadedScenes.Clear();
@@ -82,6 +87,15 @@ namespace UnityEngine
             RunCoroutines();
             ForEachRunning("LateUpdate");
             EndOfFrame();
+        }
+
+        /// <summary>Host: a prefab asset. It and what is put under it stay out of the scene (not found, no
+        /// messages) until instantiated; the clones are active.</summary>
+        public static GameObject Prefab(string name, params Type[] components)
+        {
+            var go = new GameObject(name) { m_IsPrefab = true, m_WasActive = false };
+            foreach (Type t in components) go.AddComponent(t);
+            return go;
         }
 
         public static void Run(int frames) { for (int i = 0; i < frames; i++) Frame(); }

@@ -80,6 +80,7 @@ namespace UnityEngine
         internal Transform m_Transform;
         internal bool m_ActiveSelf = true;
         internal bool m_KeepOnLoad;
+        internal bool m_IsPrefab;
         internal bool m_WasActive;
         string m_Tag = "Untagged";
 
@@ -122,9 +123,10 @@ namespace UnityEngine
         {
             get
             {
-                for (Transform t = m_Transform; !ReferenceEquals(t, null); t = t.m_Parent)
+                Transform t = m_Transform;
+                for (; !ReferenceEquals(t.m_Parent, null); t = t.m_Parent)
                     if (!t.m_GameObject.m_ActiveSelf) return false;
-                return true;
+                return t.m_GameObject.m_ActiveSelf && !t.m_GameObject.m_IsPrefab;
             }
         }
 

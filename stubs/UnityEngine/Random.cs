@@ -15,8 +15,8 @@ namespace UnityEngine
         // max is excluded; max == min gives min; max < min gives a value in (max, min].
         public static int Range(int min, int max)
         {
-            if (max > min) return min + rng.Next(max - min);
-            return min - rng.Next(min - max);
+            if (max > min) return (int)(min + rng.NextInt64((long)max - min));
+            return (int)(min - rng.NextInt64((long)min - max));
         }
 
         // Both ends included.
