@@ -31,6 +31,7 @@ public class SteamManager : MonoBehaviour
 		instance = this;
 		DontDestroyOnLoad(gameObject);
 		initialized = System.Environment.GetEnvironmentVariable("STEAM_RUNNING") != "0";
+		Steamworks.SteamCalls.Clear();
 	}
 
 	void Update()

@@ -122,7 +122,7 @@ namespace Steamworks
 		class Pending
 		{
 			public ulong call;
-			public float postedAt;
+			public int postedOnFrame;
 			public object result;
 		}
 
@@ -133,8 +133,15 @@ namespace Steamworks
 		public static SteamAPICall_t Post(object result)
 		{
 			lastCall++;
-			pending.Add(new Pending { call = lastCall, postedAt = Time.realtimeSinceStartup, result = result });
+			pending.Add(new Pending { call = lastCall, postedOnFrame = Time.frameCount, result = result });
 			return new SteamAPICall_t(lastCall);
+		}
+
+		// A new start of the client forgets the calls of the last one.
+		public static void Clear()
+		{
+			pending.Clear();
+			waiting.Clear();
 		}
 
 		public static void Wait(ulong call, System.Action<object> deliver)
@@ -150,7 +157,7 @@ namespace Steamworks
 		// Delivers the results posted on earlier frames; one nobody waits for is dropped, as in Steam.
 		public static void RunCallbacks()
 		{
-			List<Pending> ready = pending.FindAll(p => p.postedAt < Time.realtimeSinceStartup);
+			List<Pending> ready = pending.FindAll(p => p.postedOnFrame < Time.frameCount);
 			foreach (Pending p in ready)
 			{
 				pending.Remove(p);
