@@ -350,6 +350,7 @@ public class ConquestProgress : MonoBehaviour {
 
 		mapCentre = new Vector3(96,96,0);
 		mapCursorPos = new Vector3(216,48,-2);
+		mapPlanetInFocus = new Vector2(15,15);
 
 		mapGenerated = true;
 	
