@@ -98,6 +98,8 @@ public class FrontEnd_1 : MonoBehaviour
 		if(numSavedGames == 0)
 		{
 			GameObject.Find("Button_ResumeCampaign").SetActive(false);
+			// Without Resume the cursor starts on New Campaign, the top row shown, so the wrap at numOptions holds.
+			mainMenu_OnRow = 4;
 		}
 		// Each saved setting is applied only if its key exists, so a first run keeps the scene and
 		// inspector defaults.
