@@ -102,31 +102,38 @@ public class FrontEnd_1 : MonoBehaviour
 			mainMenu_OnRow = 4;
 		}
 		// Each saved setting is applied only if its key exists, so a first run keeps the scene and
-		// inspector defaults.
+		// inspector defaults. The settings screen's options (setting_current) start from the saved values.
 		if(PlayerPrefs.HasKey("setting_MoveOption"))
 		{
 			GameObject.Find("PROGRESS_PERMANENT").GetComponent<ConquestProgress>().movementOption = PlayerPrefs.GetInt("setting_MoveOption");
+			ConquestProgress.smoothMode = (PlayerPrefs.GetInt("setting_MoveOption") != 1);
+			setting_current[0] = PlayerPrefs.GetInt("setting_MoveOption");
 		}
 		if(PlayerPrefs.HasKey("setting_TVBorder"))
 		{
 			GameObject.Find("TVBorder").GetComponent<Image>().color = PlayerPrefsX.GetColor("setting_TVBorder");
+			setting_current[1] = PlayerPrefsX.GetColor("setting_TVBorder").Equals(Color.black) ? 1 : 0;
 		}
 		if(PlayerPrefs.HasKey("setting_CRT"))
 		{
 			ConquestProgress.useCRT = PlayerPrefsX.GetBool("setting_CRT");
 			GameObject.Find("Main Camera").GetComponent<PostEffect>().enabled = PlayerPrefsX.GetBool("setting_CRT");
+			setting_current[2] = PlayerPrefsX.GetBool("setting_CRT") ? 0 : 1;
 		}
 		if(PlayerPrefs.HasKey("setting_LLines"))
 		{
 			ConquestProgress.useLoadLines = PlayerPrefsX.GetBool("setting_LLines");
+			setting_current[3] = PlayerPrefsX.GetBool("setting_LLines") ? 0 : 1;
 		}
 		if(PlayerPrefs.HasKey("setting_Dragger"))
 		{
 			ConquestProgress.useDragger = PlayerPrefsX.GetBool("setting_Dragger");
+			setting_current[4] = PlayerPrefsX.GetBool("setting_Dragger") ? 0 : 1;
 		}
 		if(PlayerPrefs.HasKey("setting_uiTrans"))
 		{
 			ConquestProgress.uiTrans = PlayerPrefs.GetFloat("setting_uiTrans");
+			setting_current[5] = ConquestProgress.uiTrans == 1f ? 0 : (ConquestProgress.uiTrans == 0.5f ? 1 : 2);
 		}
 		if(PlayerPrefs.HasKey("setting_KeysConfig"))
 		{
