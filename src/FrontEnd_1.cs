@@ -1165,14 +1165,15 @@ public class FrontEnd_1 : MonoBehaviour
 			yield return null;
 		}
 		PROGRESS_PERMANENT.GetComponent<ConquestProgress>().StartGameTimer();
-		// Only OnResumeCampaign_Fire clears newGame. Every other path saves first so the slot
-		// exists, then loads a different scene.
+		// Only OnResumeCampaign_Fire clears newGame. Every other path generates the map and saves
+		// first so the slot exists, then loads a different scene.
 		if(newGame == false)
 		{
 			GameObject.Find("PROGRESS_PERMANENT").GetComponent<ConquestProgress>().SpawnNewScene(0);
 		}
 		else
 		{
+			PROGRESS_PERMANENT.GetComponent<ConquestProgress>().GenerateMap();
 			PROGRESS_PERMANENT.GetComponent<ConquestProgress>().SaveGame();
 			PROGRESS_PERMANENT.GetComponent<ConquestProgress>().FadeMusic();
 			GameObject.Find("PROGRESS_PERMANENT").GetComponent<ConquestProgress>().SpawnNewScene(6);
