@@ -98,33 +98,42 @@ public class FrontEnd_1 : MonoBehaviour
 		if(numSavedGames == 0)
 		{
 			GameObject.Find("Button_ResumeCampaign").SetActive(false);
+			// Without Resume the cursor starts on New Campaign, the top row shown, so the wrap at numOptions holds.
+			mainMenu_OnRow = 4;
 		}
 		// Each saved setting is applied only if its key exists, so a first run keeps the scene and
-		// inspector defaults.
+		// inspector defaults. The settings screen's options (setting_current) start from the saved values.
 		if(PlayerPrefs.HasKey("setting_MoveOption"))
 		{
 			GameObject.Find("PROGRESS_PERMANENT").GetComponent<ConquestProgress>().movementOption = PlayerPrefs.GetInt("setting_MoveOption");
+			ConquestProgress.smoothMode = (PlayerPrefs.GetInt("setting_MoveOption") != 1);
+			setting_current[0] = PlayerPrefs.GetInt("setting_MoveOption");
 		}
 		if(PlayerPrefs.HasKey("setting_TVBorder"))
 		{
 			GameObject.Find("TVBorder").GetComponent<Image>().color = PlayerPrefsX.GetColor("setting_TVBorder");
+			setting_current[1] = PlayerPrefsX.GetColor("setting_TVBorder").Equals(Color.black) ? 1 : 0;
 		}
 		if(PlayerPrefs.HasKey("setting_CRT"))
 		{
 			ConquestProgress.useCRT = PlayerPrefsX.GetBool("setting_CRT");
 			GameObject.Find("Main Camera").GetComponent<PostEffect>().enabled = PlayerPrefsX.GetBool("setting_CRT");
+			setting_current[2] = PlayerPrefsX.GetBool("setting_CRT") ? 0 : 1;
 		}
 		if(PlayerPrefs.HasKey("setting_LLines"))
 		{
 			ConquestProgress.useLoadLines = PlayerPrefsX.GetBool("setting_LLines");
+			setting_current[3] = PlayerPrefsX.GetBool("setting_LLines") ? 0 : 1;
 		}
 		if(PlayerPrefs.HasKey("setting_Dragger"))
 		{
 			ConquestProgress.useDragger = PlayerPrefsX.GetBool("setting_Dragger");
+			setting_current[4] = PlayerPrefsX.GetBool("setting_Dragger") ? 0 : 1;
 		}
 		if(PlayerPrefs.HasKey("setting_uiTrans"))
 		{
 			ConquestProgress.uiTrans = PlayerPrefs.GetFloat("setting_uiTrans");
+			setting_current[5] = ConquestProgress.uiTrans == 1f ? 0 : (ConquestProgress.uiTrans == 0.5f ? 1 : 2);
 		}
 		if(PlayerPrefs.HasKey("setting_KeysConfig"))
 		{
@@ -1156,14 +1165,15 @@ public class FrontEnd_1 : MonoBehaviour
 			yield return null;
 		}
 		PROGRESS_PERMANENT.GetComponent<ConquestProgress>().StartGameTimer();
-		// Only OnResumeCampaign_Fire clears newGame. Every other path saves first so the slot
-		// exists, then loads a different scene.
+		// Only OnResumeCampaign_Fire clears newGame. Every other path generates the map and saves
+		// first so the slot exists, then loads a different scene.
 		if(newGame == false)
 		{
 			GameObject.Find("PROGRESS_PERMANENT").GetComponent<ConquestProgress>().SpawnNewScene(0);
 		}
 		else
 		{
+			PROGRESS_PERMANENT.GetComponent<ConquestProgress>().GenerateMap();
 			PROGRESS_PERMANENT.GetComponent<ConquestProgress>().SaveGame();
 			PROGRESS_PERMANENT.GetComponent<ConquestProgress>().FadeMusic();
 			GameObject.Find("PROGRESS_PERMANENT").GetComponent<ConquestProgress>().SpawnNewScene(6);
