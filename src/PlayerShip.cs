@@ -242,7 +242,7 @@ public class PlayerShip : MonoBehaviour
 		moveDirections[8].x = -1;
 		moveDirections[8].y = 1;
 
-		powerUpFunctions=new string[4];
+		powerUpFunctions=new string[5];
 	
 		// The bar exists only in the InGame phase. Code that indexes powerUpStatus or powBarColor
 		// must check powerBarPresent, because those arrays are created only in SetupPowerBar.
