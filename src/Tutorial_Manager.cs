@@ -68,6 +68,7 @@ public class Tutorial_Manager:MonoBehaviour{
 		}
 
 	IEnumerator Do_RemovePowerBarOptions(){
+        GameObject.Find("Ship").GetComponent<PlayerShip_Tutorial>().RemovePowerBarOptions();
 		yield return null;
 		}
 
