@@ -393,6 +393,7 @@ public class Weap_Selection : MonoBehaviour {
 	
 	public void FireButtonReleased() {
 		idleTime = 0;
+		buttonPressTime = 0;
 		// A short press launches the mission. allowSelection and the transition check stop a
 		// second launch while one is already running.
 		if(gameState == GState.WeaponSelection && allowSelection == true && !transitioner.GetComponent<Transition>().transitioning) {
