@@ -88,10 +88,10 @@ public class WeapSelect_PlayerShip : PlayerShip
         int buddyBallLevel = GameObject.Find("PROGRESS_PERMANENT").GetComponent<ConquestProgress>().weap_BBall;
 
         // Default to No Weapon because it isnt owned
-        if (PROGRESS_PERMANENT.GetComponent<ConquestProgress>().w_BBalls[buddyBallLevel] == 0)
+        if (buddyBallLevel == numBBall || PROGRESS_PERMANENT.GetComponent<ConquestProgress>().w_BBalls[buddyBallLevel] == 0)
         {
-            // Index 7 is the default slot when numBBall keeps its value of 7; an unowned selection
-            // falls back to it.
+            // Index 7 is the default slot when numBBall keeps its value of 7; the default
+            // selection and an unowned one both use it.
             buddyBallLevel = 7;
         }
 
