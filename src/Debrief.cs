@@ -1488,6 +1488,10 @@ public class Debrief : MonoBehaviour {
 		if (findGameObject != null)
 			Destroy(findGameObject);
 		
+		findGameObject = GameObject.Find(col + "_2_stars");
+		if (findGameObject != null)
+			Destroy(findGameObject);
+		
 		// Level 1 shades slot 0 and shows two-grade stars on slot 1; level 2 and up shade slots 0
 		// and 1 and show three-grade stars on slot 2; level 3 adds the maxed-out marker.
 		if (itemType[itemIndex] == 1)
