@@ -58,7 +58,7 @@ public class Finale_Selection : MonoBehaviour {
 		txt_Ancient_7_Begging = txtFile_AncientDialogue[7].text.Split('\n');
 		txt_Ancient_8_Defeat = txtFile_AncientDialogue[8].text.Split('\n');
 
-		// Completed-planet counts mapped to discovery levels; only indices 0-8 are searched.
+		// Completed-planet counts mapped to discovery levels.
 		rangeMin = new int[10];
 		rangeMax = new int[10];
 		rangeMin[0] = 0; rangeMax[0] = 9;
@@ -215,7 +215,7 @@ public class Finale_Selection : MonoBehaviour {
 
 		cloakVeil.SetActive(true);
 		// A count above 959 matches no range and leaves discoveryLevel at 0.
-		for(int i = 0; i<9; i++)
+		for(int i = 0; i<10; i++)
 		{
 			if(prog >= rangeMin[i] && prog <= rangeMax[i])
 			{

@@ -67,13 +67,12 @@ public class StarTwinkle : MonoBehaviour {
 		// you can set more than one flash in these sequences...
 		for (int i = 0; i < seq.Length; i++) {
 			
-			// Destroying the star here skips StarProto's activeStars decrement, so the count stays
-			// high.
 			GetComponent<SpriteRenderer>().color = seq [i];
 			yield return new WaitForSeconds (time);
 		}
 		
-		// destroy this star once the sequence has played
+		// destroy this star once the sequence has played, counting it out of StarField as StarProto does
+		GameObject.Find ("StarField").GetComponent<StarField>().activeStars--;
 		Destroy ( gameObject );
 	}
 }

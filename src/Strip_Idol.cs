@@ -25,12 +25,12 @@ public class Strip_Idol : MonoBehaviour {
 
 		int type = GameObject.Find ("PROGRESS_PERMANENT").GetComponent<ConquestProgress> ().planetToPlay;
 		int num = GameObject.Find ("PROGRESS_PERMANENT").GetComponent<ConquestProgress> ().idolLocation;
-		// Each planet type owns a block of ten slots, and both values start at 1. For example,
-		// type 2 at location 3 gives 10 + 2 = 12.
-		int index = ((type - 1) * 10) + (num - 1);
+		// Each planet type owns a block of three slots, and both values start at 1. For example,
+		// type 2 at location 3 gives 3 + 2 = 5.
+		int index = ((type - 1) * 3) + (num - 1);
 		GameObject.Find ("PROGRESS_PERMANENT").GetComponent<ConquestProgress> ().idolsDestroyed [index] = true;
-		int checkGroup = (type - 1) * 10;
-		// A group counts as conquered once the first three slots of its block are set.
+		int checkGroup = (type - 1) * 3;
+		// A group counts as conquered once the three slots of its block are set.
 		if (GameObject.Find ("PROGRESS_PERMANENT").GetComponent<ConquestProgress> ().idolsDestroyed [checkGroup] &&
 		    GameObject.Find ("PROGRESS_PERMANENT").GetComponent<ConquestProgress> ().idolsDestroyed [checkGroup + 1] &&
 		    GameObject.Find ("PROGRESS_PERMANENT").GetComponent<ConquestProgress> ().idolsDestroyed [checkGroup + 2]) {
