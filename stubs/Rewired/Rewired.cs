@@ -5,7 +5,10 @@
 // "setting_KeysConfig", read on each call:
 //   row 0 (the default): arrow keys move, Space fires;
 //   row 1:               W A S D move,   Space fires.
-// Axes are digital: -1, 0 or 1 (both keys of an axis held gives 0); GetAxis equals GetAxisRaw.
+// GetAxisRaw is digital: -1, 0 or 1 (both keys of an axis held gives 0). GetAxis is that value through the
+// digital axis simulation of Rewired's default input behavior: each frame it moves toward the raw value by
+// 3 units a second (sensitivity 3, gravity 3), jumping to 0 first when the raw value reverses (snap). A script
+// fetches its player when it wakes, and the simulation starts from rest then.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -26,13 +29,17 @@ namespace Rewired
 		// Null for an id that has no player.
 		public Player GetPlayer(int playerId)
 		{
-			return playerId >= 0 && playerId < players.Count ? players[playerId] : null;
+			if (playerId < 0 || playerId >= players.Count) return null;
+			players[playerId].axes.Clear();
+			return players[playerId];
 		}
 	}
 
 	public class Player
 	{
 		public readonly int id;
+		// Per axis action: the simulated value and the frame it was last brought up to.
+		internal readonly Dictionary<string, KeyValuePair<float, int>> axes = new Dictionary<string, KeyValuePair<float, int>>();
 
 		public Player(int id)
 		{
@@ -56,7 +63,15 @@ namespace Rewired
 
 		public float GetAxis(string actionName)
 		{
-			return GetAxisRaw(actionName);
+			float raw = GetAxisRaw(actionName);
+			KeyValuePair<float, int> axis;
+			if (!axes.TryGetValue(actionName, out axis)) axis = new KeyValuePair<float, int>(0f, Time.frameCount - 1);
+			float value = axis.Key;
+			if (value * raw < 0f) value = 0f;
+			float step = 3f * Time.unscaledDeltaTime * (Time.frameCount - axis.Value);
+			value = raw > value ? System.Math.Min(value + step, raw) : System.Math.Max(value - step, raw);
+			axes[actionName] = new KeyValuePair<float, int>(value, Time.frameCount);
+			return value;
 		}
 
 		public float GetAxisRaw(string actionName)
