@@ -40,9 +40,9 @@ public class Input_Manager : MonoBehaviour {
 			vec.y = player.GetAxis("Vertical");
 
 			//if horizontal axis is being used, get raw value to make sure ship moves at regular speed (not reduced) at the edges of the game space
-			if (player.GetAxis("Horizontal") != 0.0f)
+			if (player.GetAxisRaw("Horizontal") != 0.0f)
 			{
-				// Raw value replaces the smoothed one whenever the axis is non-zero, so speed does
+				// Raw value replaces the smoothed one whenever the raw axis is non-zero, so speed does
 				// not drop off near the edges.
 				vec.x = player.GetAxisRaw("Horizontal");
 			}

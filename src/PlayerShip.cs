@@ -469,7 +469,7 @@ public class PlayerShip : MonoBehaviour
 
 		moveSpeedScaleFactor /=0.8f;
 
-		ShipJet jet = transform.FindChild("ShipJet").GetComponent<ShipJet>();
+		ShipJet jet = GetComponentInChildren<ShipJet>();
 		if(jet)
 		{
 			jet.jetFrames[0] = jetFrame_Default[0];
@@ -801,7 +801,7 @@ public class PlayerShip : MonoBehaviour
 			powerUpFunctions[0] = "NULL";
 			powerUpStatus[0] = PowState.Got;
 			
-			UpdatePowerBarColors(true);
+			UpdatePowerBarColors(false);
 
 			
 		}
@@ -1406,7 +1406,7 @@ public class PlayerShip : MonoBehaviour
 		}
 
 		GameObject displayMissileAvailable = onScreenPowerBar.transform.FindChild("PowerBar_Missile").gameObject;
-		int theLevel = PROGRESS_PERMANENT.GetComponent<ConquestProgress>().w_Missiles[PROGRESS_PERMANENT.GetComponent<ConquestProgress>().weap_Missile];
+		int theLevel = missile_Default ? 1 : PROGRESS_PERMANENT.GetComponent<ConquestProgress>().w_Missiles[PROGRESS_PERMANENT.GetComponent<ConquestProgress>().weap_Missile];
 		if(tutorial)
 		{
 			theLevel = 1;
@@ -1445,7 +1445,7 @@ public class PlayerShip : MonoBehaviour
 		//WE HAVE THE SAME LEVEL BUDDY BALLS AS WE DID FROM SWAP CALLING
 		GameObject displayBBAvailable = onScreenPowerBar.transform.FindChild("PowerBar_Buddy").gameObject;
 
-		int theLevel = PROGRESS_PERMANENT.GetComponent<ConquestProgress>().w_BBalls[PROGRESS_PERMANENT.GetComponent<ConquestProgress>().weap_BBall];
+		int theLevel = bball_Default ? 1 : PROGRESS_PERMANENT.GetComponent<ConquestProgress>().w_BBalls[PROGRESS_PERMANENT.GetComponent<ConquestProgress>().weap_BBall];
 		if(tutorial)
 		{
 			theLevel = 1;
