@@ -57,7 +57,6 @@ public class BuddyBallManager_Blue : BuddyBall_Base
 	
 	public override void AddBuddyBall_Plus()
 	{
-		AddBuddyBall_1();
 		AddBuddyBall_2();
 		buddyBall_A.GetComponent<BuddyBall_Blue>().bulletLevel = 2;
 		buddyBall_B.GetComponent<BuddyBall_Blue>().bulletLevel = 2;

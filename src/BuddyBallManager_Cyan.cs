@@ -69,7 +69,8 @@ public class BuddyBallManager_Cyan : BuddyBall_Base {
 		{
 			shipTrail[i].transform.localPosition = shipTrail[i-1].transform.localPosition;
 			// The last ball sits on the tail link plus bbOffset (4,-4); earlier balls sit exactly
-			// on links 4 and 9, so a chain of 15 carries balls at links 4, 9 and 14.
+			// on links 4 and 9, so a chain of 15 carries balls at links 4, 9 and 14. The balls are
+			// placed once the links they sit on have been shifted.
 			if(chainSize == 5)
 			{
 				if(i == 4)
@@ -78,7 +79,7 @@ public class BuddyBallManager_Cyan : BuddyBall_Base {
 			
 			if(chainSize == 10)
 			{
-				if(i == 9)
+				if(i == 1)
 				{
 					bball[0].transform.localPosition = (shipTrail[4].transform.localPosition);
 					bball[1].transform.localPosition = (shipTrail[9].transform.localPosition + bbOffset);
@@ -86,7 +87,7 @@ public class BuddyBallManager_Cyan : BuddyBall_Base {
 			}
 			if(chainSize == 15)
 			{
-				if(i == 14)
+				if(i == 1)
 				{
 					bball[0].transform.localPosition = (shipTrail[4].transform.localPosition);
 					bball[1].transform.localPosition = (shipTrail[9].transform.localPosition);

@@ -139,7 +139,6 @@ public class BuddyBallManager_Magenta : BuddyBall_Base
 	/// </summary>
 	public override void AddBuddyBall_Plus ()
 	{
-		AddBuddyBall_1();
 		AddBuddyBall_2();
 		gotBB_C = true;
 

@@ -72,7 +72,6 @@ public class BuddyBallManager_Red : BuddyBall_Base
 	}
 	public override void AddBuddyBall_Plus ()
 	{
-		AddBuddyBall_1();
 		AddBuddyBall_2();
 		gotBB_C = true;
 		// A and B swap to the three-orb positions by changing their follow target rather than

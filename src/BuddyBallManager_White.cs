@@ -97,7 +97,6 @@ public class BuddyBallManager_White : BuddyBall_Base
 	}
 	public override void AddBuddyBall_Plus ()
 	{
-		AddBuddyBall_1();
 		AddBuddyBall_2();
 		gotBB_C = true;
 

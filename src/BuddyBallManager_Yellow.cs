@@ -107,7 +107,6 @@ public class BuddyBallManager_Yellow : BuddyBall_Base {
 	}
 	
 	public override void AddBuddyBall_Plus() {
-		AddBuddyBall_1();
 		AddBuddyBall_2();
 		
 		gotBB_C = true;

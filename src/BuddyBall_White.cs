@@ -39,11 +39,10 @@ public class BuddyBall_White : BB_Proto_Base {
 			// example 350 degrees plus 11.25 gives 361.25, which wraps to 1.25 and index 0.
 			angle += 11.25f; // 360 / 16 = 22.5f <--one half of the arrow
 			
-			// Wrapping subtracts 360 once only, so the angle must stay below 720; an angle exactly
-			// 360 gives index 8, which is out of range.
+			// Wrapping subtracts 360 once only, so the angle must stay below 720.
 			angle += angleOffset;
 			
-			if(angle > 360.0f) {
+			if(angle >= 360.0f) {
 				angle -= 360.0f;
 			}
 			

@@ -20,7 +20,7 @@ public class P_Missile_Blue : P_Missile_Base
 			Instantiate( fireBlast,  transform.position, fireBlast.transform.rotation ); //blue
 			Instantiate( secMiss_UL,  transform.position, secMiss_UL.transform.rotation );
 			Instantiate( secMiss_DL,  transform.position, secMiss_DL.transform.rotation ); //blue
-			Instantiate( secMiss_L,  transform.position, secMiss_DL.transform.rotation ); //blue
+			Instantiate( secMiss_L,  transform.position, secMiss_L.transform.rotation ); //blue
 			
 			DiscreteDestroy();
 		}

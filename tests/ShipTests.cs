@@ -299,4 +299,155 @@ public class ShipTests : EngineTest
         Assert.Equal(0f, GameObject.Find("LevelBuilder").GetComponent<AudioSource>().volume);
         Assert.Empty(Engine.Errors);
     }
+
+    // ---- J10 ----
+
+    [Fact]
+    public void MissileBuddyBallAtPlusAndProbeReachAnEnemyThroughTheShip()
+    {
+        // Each weapon hits with its own order of magnitude, so the health lost shows which reached the enemy.
+        PlayerShip ship = MakeShip(new[] { 7, 0, 6, 0 }, new[] { 0, 1, 3, 1 }, ps =>
+        {
+            ps.missileLower_Proto[0] = Missile(typeof(P_Missile_White), 1000000);
+            ps.buddyBallProtos[6] = Asset("BlueBalls", null, typeof(BuddyBallManager_Blue));
+            ps.buddyBallProtos[6].GetComponent<BuddyBallManager_Blue>().buddyBallProto = Orb("BlueOrb", typeof(BuddyBall_Blue), Shot("OrbShot", 1000));
+            ps.probeProtos_L1[0] = Part("WhiteProbe", "PlayerGroup", typeof(Probe_Base), Shot("ProbeShot", 1), typeof(Sattelite_movement_V2));
+        }, extras: 3);
+        BasicEnemy enemy = Enemy(216, 96);
+        Probe_Base probe = GameObject.Find("Probe").GetComponent<Probe_Base>();
+        Assert.True(Engine.RunUntil(() => probe.stateIndex == Probe_Base.StIndx.Free, 300));
+        Assert.True(probe.transform.position.x > ship.transform.position.x + 32);
+
+        SelectOnBar(ship, 29);
+        Assert.True(Engine.RunUntil(() => probe.stateIndex == Probe_Base.StIndx.Docked, 300));
+        Engine.Run(2);
+        Assert.Equal(1, ship.forceDocked);
+        Assert.Equal(ship.transform, probe.transform.parent);
+
+        int health = enemy.health;
+        for (int i = 0; i < 10; i++)
+        {
+            Press(KeyCode.Space, 0.02f);
+            Engine.RunFor(0.3f);
+        }
+        int lost = health - enemy.health;
+        Assert.True(lost / 1000000 > 0 && lost / 1000 % 1000 > 0 && lost % 1000 > 0, "health lost " + lost);
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Theory]
+    [InlineData(6, typeof(BuddyBallManager_Blue), typeof(BuddyBall_Blue), 2, 4)]
+    [InlineData(4, typeof(BuddyBallManager_Magenta), typeof(BuddyBall), 4, 4)]
+    [InlineData(5, typeof(BuddyBallManager_Red), typeof(BuddyBall_Red), 3, 4)]
+    [InlineData(0, typeof(BuddyBallManager_White), typeof(BuddyBall_White), 3, 3)]
+    [InlineData(1, typeof(BuddyBallManager_Yellow), typeof(BuddyBall_Yellow), 3, 6)]
+    public void BuddyBallsAtPlusFlyEachOrbInOnceAndFire(int colour, Type manager, Type orb, int orbs, int shots)
+    {
+        PlayerShip ship = MakeShip(new[] { 7, 7, colour, 7 }, new[] { 0, 0, 3, 0 }, ps =>
+        {
+            GameObject m = ps.buddyBallProtos[colour] = Part("Balls", null, manager, null);
+            GameObject o = Orb("BallOrb", orb, Shot("OrbShot", 1, typeof(PBullet_Red_L3)));
+            foreach (string f in new[] { "buddyBallProto", "buddyBallProto_B", "trailPrefab" })
+                manager.GetField(f)?.SetValue(m.GetComponent(manager), o);
+            if (manager == typeof(BuddyBallManager_Yellow)) m.GetComponent<BuddyBallManager_Yellow>().trailNum = 13;
+            foreach (var (n, x, y) in new[] { ("BB_TargetPos_A", 0, 32), ("BB_TargetPos_B", 0, -32), ("BB_TargetPos_A2", 28, 16), ("BB_TargetPos_B2", -28, 16), ("BB_TargetPos_C2", 0, -32) })
+                Make(n, m.transform).transform.localPosition = new Vector3(x, y, 0);
+        }, extras: 2);
+        Engine.RunFor(1f);
+        Assert.Equal(orbs, Count("BallOrb(Clone)_TargetPosition"));
+        Press(KeyCode.Space, 0.02f);
+        Assert.Equal(shots, Count("OrbShot(Clone)"));
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
+    public void MagentaLasersBetweenOrbsHitEnemiesAndClearEnemyBullets()
+    {
+        MakeShip(new[] { 7, 7, 4, 7 }, new[] { 0, 0, 3, 0 }, ps =>
+        {
+            GameObject m = ps.buddyBallProtos[4] = Part("Balls", null, typeof(BuddyBallManager_Magenta), null);
+            m.GetComponent<BuddyBallManager_Magenta>().buddyBallProto = Damage(Orb("BallOrb", typeof(BuddyBall), null), 1);
+        }, extras: 2);
+        Engine.RunFor(1.5f);
+        BasicEnemy enemy = Enemy(200, 96, 8);
+        GameObject bullet = Make("EnemyShot", typeof(BoxCollider2D));
+        bullet.GetComponent<BoxCollider2D>().size = new Vector2(24, 4);
+        bullet.layer = LayerMask.NameToLayer("EnemyBullet");
+        bullet.transform.position = new Vector3(96, 120, 0);
+        Engine.Run(5);
+        int health = enemy.health;
+        enemy.transform.position = new Vector3(96, 96, 0);
+        Engine.Run(2);
+        Assert.True(enemy.health < health);
+        Assert.True(bullet == null);
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
+    public void CyanChainAtPlusCarriesItsOrbsOnLinksFourNineAndFourteen()
+    {
+        MakeShip(new[] { 7, 7, 3, 7 }, new[] { 0, 0, 3, 0 }, ps =>
+        {
+            GameObject link = Asset("Link", null, typeof(ChainBit));
+            Make("From", link.transform, typeof(SpriteRenderer));
+            Make("To", link.transform, typeof(SpriteRenderer));
+            ChainBit cb = link.GetComponent<ChainBit>();
+            cb.directionLinks_A = cb.directionLinks_B = cb.directionLinks_C = new Sprite[9];
+            GameObject m = ps.buddyBallProtos[3] = Part("Balls", null, typeof(BuddyBallManager_Cyan), null);
+            var cyan = m.GetComponent<BuddyBallManager_Cyan>();
+            cyan.trailNum = 15;
+            cyan.trailPrefab = link;
+            cyan.buddyBallProto = cyan.buddyBallProto_B = Orb("CyanOrb", typeof(BuddyBall_Cyan), Shot("OrbShot", 1));
+        }, extras: 2);
+        Press(KeyCode.UpArrow, 0.6f);
+        Press(KeyCode.RightArrow, 0.6f);
+        GameObject[] trail = UnityEngine.Object.FindObjectOfType<BuddyBallManager_Cyan>().shipTrail;
+        Vector3[] orbs = UnityEngine.Object.FindObjectsOfType<BuddyBall_Cyan>().Select(o => o.transform.localPosition).OrderBy(p => p.y).ToArray();
+        Vector3[] links = new[] { trail[4].transform.localPosition, trail[9].transform.localPosition, trail[14].transform.localPosition + new Vector3(4, -4, 0) }.OrderBy(p => p.y).ToArray();
+        Assert.Equal(3, links.Distinct().Count());
+        Assert.Equal(links, orbs);
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
+    public void WhiteOrbFacingAFullTurnRoundWrapsToTheFirstDirection()
+    {
+        MakeShip(new[] { 7, 7, 0, 7 }, new[] { 0, 0, 1, 0 }, ps =>
+        {
+            GameObject m = ps.buddyBallProtos[0] = Part("Balls", null, typeof(BuddyBallManager_White), null);
+            m.GetComponent<BuddyBallManager_White>().rotationStep = 0;
+            m.transform.rotation = Quaternion.Euler(0, 0, 348.75f);
+            GameObject o = Orb("BallOrb", typeof(BuddyBall_White), Shot("OrbShot", 1));
+            o.GetComponent<BuddyBall_White>().dir_Sprites = Enumerable.Range(0, 8).Select(i => Sprite.Create(null, new Rect(), new Vector2())).ToArray();
+            m.GetComponent<BuddyBallManager_White>().buddyBallProto = o;
+            Make("BB_TargetPos_A", m.transform);
+        }, extras: 2);
+        Engine.RunFor(0.5f);
+        BuddyBall_White orb = UnityEngine.Object.FindObjectsOfType<BuddyBall_White>().First(b => b.angleOffset == 0);
+        Assert.Same(orb.dir_Sprites[0], orb.GetComponent<SpriteRenderer>().sprite);
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
+    public void BlueMissileAtPlusSplitsIntoItsThreeMissilesEachTurnedAsItsPrefab()
+    {
+        PlayerShip ship = MakeShip(new[] { 7, 6, 7, 7 }, new[] { 0, 3, 0, 0 }, ps =>
+        {
+            GameObject m = ps.missileLower_Proto[6] = Missile(typeof(P_Missile_Blue), 1);
+            var blue = m.GetComponent<P_Missile_Blue>();
+            blue.secondaryActionCounter = 4;
+            blue.fireBlast = Asset("Blast", null);
+            (blue.secMiss_UL, blue.secMiss_DL, blue.secMiss_L) = (Missile(typeof(P_Missile_Default), 1), Missile(typeof(P_Missile_Default), 1), Missile(typeof(P_Missile_Default), 1));
+            blue.secMiss_UL.transform.rotation = Quaternion.Euler(0, 0, 45);
+            blue.secMiss_DL.transform.rotation = Quaternion.Euler(0, 0, -45);
+        }, extras: 1);
+        Assert.True(ship.gotMissile_Plus);
+        Press(KeyCode.Space, 0.02f);
+        Engine.RunFor(0.5f);
+        float[] turns = UnityEngine.Object.FindObjectsOfType<P_Missile_Default>().Select(m => m.transform.rotation.eulerAngles.z).OrderBy(z => z).ToArray();
+        Assert.Equal(new[] { 0f, 0f, 45f, 45f, 315f, 315f }, turns.Select(z => (float)Math.Round(z)));
+        Assert.Equal(2, Count("Blast(Clone)"));
+        Assert.Empty(UnityEngine.Object.FindObjectsOfType<P_Missile_Blue>());
+        Assert.Empty(Engine.Errors);
+    }
 }
