@@ -383,10 +383,12 @@ public class LoadoutAndDebriefTests : EngineTest
         Assert.Equal(330, cp.zogs);
         Assert.Equal(1, cp.w_Perks[0]);
 
-        Input.SetKey(KeyCode.RightArrow, true);
-        Assert.True(Engine.RunUntil(() => d.onCol == 8, 600));
-        Input.SetKey(KeyCode.RightArrow, false);
-        Engine.RunFor(0.3f);
+        for (int i = 0; i < 12 && d.onCol != 8; i++)
+        {
+            Tap(KeyCode.RightArrow);
+            Engine.RunFor(0.3f);
+        }
+        Assert.Equal(8, d.onCol);
         Assert.Equal("UPGRADE YELLOW MISSILE 3", Text("Text_SummaryHeader"));
         Assert.Equal("300", Text("Text_ItemPrice"));
         Tap(KeyCode.Space);
