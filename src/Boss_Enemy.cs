@@ -223,7 +223,7 @@ public override IEnumerator DoAnimation() {
 	}
 	
 	else {
-		base.DoAnimation();
+		StartCoroutine(base.DoAnimation());
 	}
 	
 	yield return null;
