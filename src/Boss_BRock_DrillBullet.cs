@@ -15,7 +15,7 @@ public class Boss_BRock_DrillBullet : BasicEnemy
 
     public IEnumerator M_Trigger_1()
     {
-        GetComponent<Link>().EndDestroyed();
+        transform.FindChild("Link").GetComponent<Link>().EndDestroyed();
         DiscreteDestroy();
         yield return null;
     }
