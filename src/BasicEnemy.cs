@@ -511,7 +511,7 @@ public class BasicEnemy : Enemy_Base
 		
 		if (!childSoNoMovement)
 		{					
-			StartCoroutine(DoTargetPositionMovement());
+			StartCoroutine("DoTargetPositionMovement");
 		}
 
         if (!noAnimation)
@@ -812,7 +812,7 @@ public class BasicEnemy : Enemy_Base
 			GameObject bul				=	Instantiate(bulletType[fireSequenceCounter], gunPos[fireSequenceCounter].transform.position, bulletType[fireSequenceCounter].transform.rotation) as GameObject;
 			if (bul.GetComponent<BasicEnemy>())
 			{
-				bul.GetComponent<BasicEnemy>().spawnedFrom		=	gunPos[0];
+				bul.GetComponent<BasicEnemy>().spawnedFrom		=	gunPos[fireSequenceCounter];
 			}
             if (makeBulletChild)
             {

@@ -84,6 +84,7 @@ public class CircleBarrier : BasicEnemy {
         circleOffset[51] = new Vector3(1, 0, 8);
         circleOffset[52] = new Vector3(1, 0, 8);
         circleOffset[53] = new Vector3(1, 0, 8);
+        base.Start();
     }
 
     public override void AdditionalTriggerEnemy() {
@@ -134,14 +135,13 @@ public class CircleBarrier : BasicEnemy {
                 if (i == weakPoint) {
                     circleSegs[i] = Instantiate(circleWeakPointProto, spawnPos, circleWeakPointProto.transform.rotation) as GameObject;
                     circleSegs[i].transform.parent = this.transform.parent;
-                    // The sprite index uses the segment number i rather than the path point, so it
-                    // takes the rotation of point i, not of point 2 * i where the segment sits.
-                    circleSegs[i].GetComponent<SpriteRenderer>().sprite = circleSegWeakpointSprite[circleRotation[i]];
+                    // The sprite index is the rotation of path point counter (2 * i), where the segment sits.
+                    circleSegs[i].GetComponent<SpriteRenderer>().sprite = circleSegWeakpointSprite[circleRotation[counter]];
                     circleSegs[i].GetComponent<CircleBarrierWeakPoint>().parentScriptObject = this.gameObject;
                 } else {
                     circleSegs[i] = Instantiate(circleSegProto, spawnPos, circleSegProto.transform.rotation) as GameObject;
                     circleSegs[i].transform.parent = this.transform.parent;
-                    circleSegs[i].GetComponent<SpriteRenderer>().sprite = circleSegDefaultSprite[circleRotation[i]];
+                    circleSegs[i].GetComponent<SpriteRenderer>().sprite = circleSegDefaultSprite[circleRotation[counter]];
                 }
             }
             // Recorded even for gaps, so moveCounter always has a path index for each of the 25

@@ -14,7 +14,7 @@ public class Enemy_Asteroid : BasicEnemy {
 		int diff = GameObject.Find ("PROGRESS_PERMANENT").GetComponent<ConquestProgress> ().difficultyModifier;
 		int dirLess1 = gen_Dir-1;
 		if (dirLess1 == 0) {
-			gen_Dir = 8;
+			dirLess1 = 8;
 		}
 		if (size == 1 && diff >= 2) {
 			GameObject dolly;
@@ -23,7 +23,7 @@ public class Enemy_Asteroid : BasicEnemy {
 			dolly.GetComponent<Enemy_Asteroid>().gen_Dir = gen_Dir;
 			dolly = Instantiate(frag_Mid,gameObject.transform.position,frag_Mid.transform.rotation) as GameObject;
 			dolly.GetComponent<Enemy_Asteroid>().gen_Dir = gen_Dir;
-			dolly.GetComponent<Enemy_Asteroid>().movePatternTable[0] = (MoveOpts)(gen_Dir+1);
+			dolly.GetComponent<Enemy_Asteroid>().movePatternTable[0] = (MoveOpts)(gen_Dir%8+1);
 		} else if (size == 2 && diff >= 5) {
 			GameObject dolly;
 			dolly = Instantiate(frag_Small,gameObject.transform.position,frag_Small.transform.rotation) as GameObject;
@@ -34,7 +34,7 @@ public class Enemy_Asteroid : BasicEnemy {
 			dolly.GetComponent<Enemy_Asteroid>().gen_Dir = gen_Dir;
 			dolly = Instantiate(frag_Small,gameObject.transform.position,frag_Small.transform.rotation) as GameObject;
 			dolly.GetComponent<Enemy_Asteroid>().gen_Dir = gen_Dir;
-			dolly.GetComponent<Enemy_Asteroid>().movePatternTable[0] = (MoveOpts)(gen_Dir+1);
+			dolly.GetComponent<Enemy_Asteroid>().movePatternTable[0] = (MoveOpts)(gen_Dir%8+1);
 		}
 		// Runs last, so the kill is counted after any fragments are spawned.
 		base.DeathSequence ();

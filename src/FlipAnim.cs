@@ -23,9 +23,8 @@ public class FlipAnim : MonoBehaviour {
 				// tick.
 				int rnd = Random.Range(0,2);
 				if(rnd == 0){
-					GetComponent<SpriteRenderer>().flipX=!GetComponent<SpriteRenderer>().flipX;
 					// GetComponentsInChildren includes this object itself, so its own flip is
-					// toggled twice and cancels out.
+					// toggled here with the children's.
 					Transform[] trans = GetComponentsInChildren<Transform>();
 					foreach(Transform tr in trans){
 						if(tr.GetComponent<SpriteRenderer>()){
@@ -38,7 +37,6 @@ public class FlipAnim : MonoBehaviour {
 			if(allowYFlip){
 				int rnd = Random.Range(0,2);
 				if(rnd == 0){
-					GetComponent<SpriteRenderer>().flipY=!GetComponent<SpriteRenderer>().flipY;
 					Transform[] trans = GetComponentsInChildren<Transform>();
 					foreach(Transform tr in trans){
 						if(tr.GetComponent<SpriteRenderer>()){

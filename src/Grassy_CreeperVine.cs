@@ -34,8 +34,7 @@ public class Grassy_CreeperVine : BasicEnemy {
 			if (extendLength == 0) {
 				if (!doRetract) {
 					allowSpawn = false;
-					StopCoroutine("EnemyMovement");
-					StopCoroutine("SmoothEnemyMovement");
+					StopCoroutine("DoTargetPositionMovement");
 					StopCoroutine("DoLoopingAnimation");
 					GetComponent<SpriteRenderer>().sprite = loopingSequence[endFrame];
 				} else {

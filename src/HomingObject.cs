@@ -65,6 +65,7 @@ public class HomingObject : Enemy_Base {
 		// launch steps multiplied by 8.
 		movementMultiplier = 8;
 		if (ConquestProgress.smoothMode) {
+			movementMultiplier = 1;
 			movementDelay /= 8;
 			launchStart *= 8;
 		}
@@ -324,7 +325,7 @@ public class HomingObject : Enemy_Base {
 			}
 			
 			if (turnTime == 0) {
-				// With no turnTime the wait is movementMultiplier seconds, which is 8.
+				// With no turnTime the wait is movementMultiplier seconds, 8 (1 in smooth mode).
 				yield return new WaitForSeconds((float)movementMultiplier);
 			} else {
 				yield return new WaitForSeconds(turnTime);

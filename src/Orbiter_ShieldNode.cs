@@ -139,9 +139,9 @@ public class Orbiter_ShieldNode : MonoBehaviour
             // angleGap is the node's slot times 45, so every slot faces outward with the same
             // sprite set.
             angle += angleGap;
-            // Half of a 22.5 step, so the index rounds to the nearest sector. Example: 350 + 0 +
-            // 11.25 = 361.25, which wraps to 1.25 and gives index 0.
-            angle += 11.25f;
+            // Half of a 45 step, so the index rounds to the nearest sector. Example: 350 + 0 +
+            // 22.5 = 372.5, which wraps to 12.5 and gives index 0.
+            angle += 22.5f;
             if (angle > 360f)
             {
                 angle -= 360f;

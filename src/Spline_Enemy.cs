@@ -772,10 +772,9 @@ public class Spline_Enemy : Enemy_Base {
 						// Assigns it to be a child of this enemy
 						blastParent.transform.parent = gameObject.transform;
 					}
-
-					// if there's a firingFrame assigned...
-					if (firingFrame) StartCoroutine( DoFireFrame() );
 				}
+				// if there's a firingFrame assigned...
+				if (firingFrame) StartCoroutine( DoFireFrame() );
 			// sequential firing...
 			} else {
 				// one gun at a time, in order
