@@ -179,7 +179,7 @@ public class BossTests : EngineTest
     /// (WarpGate's own part, J13). Returns the medals given.</summary>
     List<int> FightToTheWarpGate()
     {
-        GameObject straggler = Object.Instantiate(gun, new Vector3(200f, 20f, 0f), Quaternion.identity);
+        GameObject straggler = (GameObject)Object.Instantiate(gun, new Vector3(200f, 20f, 0f), Quaternion.identity);
         straggler.tag = "Enemy";
         Assert.True(Engine.RunUntil(() => GameObject.Find("Boss"), 60 * 5));
         Engine.Frame();

@@ -418,7 +418,7 @@ public class ShipTests : EngineTest
             m.GetComponent<BuddyBallManager_White>().rotationStep = 0;
             m.transform.rotation = Quaternion.Euler(0, 0, 348.75f);
             GameObject o = Orb("BallOrb", typeof(BuddyBall_White), Shot("OrbShot", 1));
-            o.GetComponent<BuddyBall_White>().dir_Sprites = Enumerable.Range(0, 8).Select(i => Sprite.Create(null, new Rect(), new Vector2())).ToArray();
+            o.GetComponent<BuddyBall_White>().dir_Sprites = Enumerable.Range(0, 8).Select(i => Sprite.Create(null, new Rect(), new Vector2(), 1f)).ToArray();
             m.GetComponent<BuddyBallManager_White>().buddyBallProto = o;
             Make("BB_TargetPos_A", m.transform);
         }, extras: 2);

@@ -27,7 +27,6 @@ namespace UnityEngine
         internal static double s_Time, s_Realtime, s_FixedTime;
         internal static float s_TimeScale = 1f, s_DeltaTime, s_UnscaledDeltaTime;
         internal static int s_FrameCount;
-        internal static string s_ActiveScene = "";
         internal static string s_PendingScene;
 
         static readonly List<GameObject> s_Objects = new List<GameObject>();
@@ -38,7 +37,7 @@ namespace UnityEngine
         static readonly List<KeyValuePair<Object, double>> s_DestroyQueue = new List<KeyValuePair<Object, double>>();
         static readonly Dictionary<string, MethodInfo> s_Methods = new Dictionary<string, MethodInfo>();
 
-        class InvokeCall { public MonoBehaviour owner; public string name; public double time; public float repeat; }
+        class InvokeCall { public MonoBehaviour owner; public string name; public double time; }
 
         /// <summary>Clears the world, time, input, the log and the loaded PlayerPrefs, and reseeds Random.</summary>
         public static void Reset()
@@ -53,7 +52,7 @@ namespace UnityEngine
             Log.Clear(); Errors.Clear(); LoadedScenes.Clear();
             QuitRequested = false; IsWebPlayer = false; AbsoluteURL = ""; SrcValue = "";
             s_Time = s_Realtime = s_FixedTime = 0; s_TimeScale = 1f; s_DeltaTime = s_UnscaledDeltaTime = 0; s_FrameCount = 0;
-            s_ActiveScene = ""; s_PendingScene = null;
+            s_PendingScene = null;
             SceneManagement.SceneManager.ClearHandlers();
             Input.Reset();
             PlayerPrefs.Reload();
@@ -276,8 +275,7 @@ namespace UnityEngine
             co.resumeFrame = s_FrameCount + 1;
             co.wait = y;
             if (y is WaitForSeconds w) co.waitUntil = s_Time + w.m_Seconds;
-            else if (y is WaitForSecondsRealtime r) co.waitUntil = s_Realtime + r.m_Seconds;
-            else if (y is IEnumerator nested && !(y is CustomYieldInstruction)) co.wait = StartCoroutine(co.owner, nested, null);
+            else if (y is IEnumerator nested) co.wait = StartCoroutine(co.owner, nested, null);
         }
 
         static bool Ready(Coroutine co)
@@ -286,10 +284,8 @@ namespace UnityEngine
             switch (co.wait)
             {
                 case WaitForSeconds _: return s_Time >= co.waitUntil;
-                case WaitForSecondsRealtime _: return s_Realtime >= co.waitUntil;
                 case Coroutine c: return c.done;
                 case WWW www: return www.isDone;
-                case CustomYieldInstruction cy: return !cy.keepWaiting;
                 default: return true;
             }
         }
@@ -313,9 +309,9 @@ namespace UnityEngine
 
         // ---- Invoke ----
 
-        internal static void AddInvoke(MonoBehaviour owner, string name, float time, float repeat)
+        internal static void AddInvoke(MonoBehaviour owner, string name, float time)
         {
-            s_Invokes.Add(new InvokeCall { owner = owner, name = name, time = s_Time + time, repeat = repeat });
+            s_Invokes.Add(new InvokeCall { owner = owner, name = name, time = s_Time + time });
         }
 
         internal static void CancelInvoke(MonoBehaviour owner, string name)
@@ -323,18 +319,13 @@ namespace UnityEngine
             s_Invokes.RemoveAll(i => i.owner == (object)owner && (name == null || i.name == name));
         }
 
-        internal static bool IsInvoking(MonoBehaviour owner, string name)
-        {
-            return s_Invokes.Any(i => i.owner == (object)owner && i.name == name);
-        }
-
         static void RunInvokes()
         {
             foreach (InvokeCall call in s_Invokes.ToArray())
             {
                 if (!s_Invokes.Contains(call) || call.time > s_Time) continue;
-                if (call.repeat > 0) call.time += call.repeat; else s_Invokes.Remove(call);
-                if (!call.owner.IsAlive) { s_Invokes.Remove(call); continue; }
+                s_Invokes.Remove(call);
+                if (!call.owner.IsAlive) continue;
                 MethodInfo m = FindMethod(call.owner.GetType(), call.name, 0);
                 if (m == null) Debug.LogError("Trying to Invoke method: " + call.owner.GetType().Name + "." + call.name + " couldn't be called.");
                 else Call(call.owner, m, null);
@@ -369,7 +360,6 @@ namespace UnityEngine
                 if (go.IsAlive && ReferenceEquals(go.transform.m_Parent, null) && !go.m_KeepOnLoad) DestroyNow(go);
             s_Objects.RemoveAll(g => g.m_Destroyed);
             s_Behaviours.RemoveAll(b => !b.IsAlive);
-            s_ActiveScene = scene;
             SceneManagement.SceneManager.RaiseLoaded(scene);
         }
 
@@ -584,20 +574,6 @@ namespace UnityEngine
     {
         internal float m_Seconds;
         public WaitForSeconds(float seconds) { m_Seconds = seconds; }
-    }
-
-    public class WaitForSecondsRealtime : YieldInstruction
-    {
-        internal float m_Seconds;
-        public WaitForSecondsRealtime(float time) { m_Seconds = time; }
-    }
-
-    public abstract class CustomYieldInstruction : IEnumerator
-    {
-        public abstract bool keepWaiting { get; }
-        public object Current { get { return null; } }
-        public bool MoveNext() { return keepWaiting; }
-        public void Reset() { }
     }
 
     public sealed class Coroutine : YieldInstruction

@@ -9,9 +9,8 @@ namespace UnityEngine
     public class Collider2D : Behaviour
     {
         public Vector2 offset;
-        public bool isTrigger;
 
-        public Rigidbody2D attachedRigidbody
+        internal Rigidbody2D attachedRigidbody
         {
             get
             {
@@ -57,41 +56,24 @@ namespace UnityEngine
         internal override Vector3 Extents() { float r = WorldRadius; return new Vector3(r, r, 0f); }
     }
 
-    public class PolygonCollider2D : BoxCollider2D { }
-
-    public enum RigidbodyType2D { Dynamic, Kinematic, Static }
-    public enum ForceMode2D { Force, Impulse }
-
     public class Rigidbody2D : Component
     {
         public Vector2 velocity;
-        public float angularVelocity;
         public float gravityScale = 1f;
-        public float mass = 1f;
         public bool isKinematic;
-        public bool simulated = true;
-        public bool freezeRotation;
 
-        public void AddForce(Vector2 force) { AddForce(force, ForceMode2D.Force); }
-
-        public void AddForce(Vector2 force, ForceMode2D mode)
-        {
-            velocity += force / mass * (mode == ForceMode2D.Force ? Time.fixedDeltaTime : 1f);
-        }
-
-        public void MovePosition(Vector2 p) { transform.position = new Vector3(p.x, p.y, transform.position.z); }
+        /// <summary>A force over one fixed step, on a body of mass 1.</summary>
+        public void AddForce(Vector2 force) { velocity += force * Time.fixedDeltaTime; }
     }
 
     public struct RaycastHit2D
     {
         public Collider2D collider;
         public Vector2 point;
-        public Vector2 normal;
         public float distance;
-        public float fraction;
+        internal float fraction;
 
         public Transform transform { get { return collider ? collider.transform : null; } }
-        public Rigidbody2D rigidbody { get { return collider ? collider.attachedRigidbody : null; } }
 
         public static implicit operator bool(RaycastHit2D hit) { return hit.collider; }
     }
@@ -114,15 +96,11 @@ namespace UnityEngine
             return s_Names.Count - 1;
         }
 
-        public static string LayerToName(int layer) { return layer >= 0 && layer < s_Names.Count ? s_Names[layer] : ""; }
-
-        public static int GetMask(params string[] layerNames) { return layerNames.Aggregate(0, (m, n) => m | (1 << NameToLayer(n))); }
     }
 
     public static class Physics2D
     {
-        public static Vector2 gravity = new Vector2(0f, -9.81f);
-        public const int DefaultRaycastLayers = -5;
+        static readonly Vector2 gravity = new Vector2(0f, -9.81f);
 
         static readonly HashSet<(Collider2D, Collider2D)> s_Contacts = new HashSet<(Collider2D, Collider2D)>();
 
@@ -145,11 +123,10 @@ namespace UnityEngine
             {
                 if (!go.activeInHierarchy) continue;
                 Rigidbody2D rb = go.GetComponent<Rigidbody2D>();
-                if (!rb || !rb.simulated) continue;
+                if (!rb) continue;
                 if (!rb.isKinematic) rb.velocity += gravity * rb.gravityScale * dt;
                 Vector3 p = go.transform.position;
                 go.transform.position = new Vector3(p.x + rb.velocity.x * dt, p.y + rb.velocity.y * dt, p.z);
-                if (rb.angularVelocity != 0 && !rb.freezeRotation) go.transform.Rotate(0f, 0f, rb.angularVelocity * dt);
             }
 
             var cols = ActiveColliders().Select(c => (c, c.bounds, c.attachedRigidbody)).OrderBy(e => e.bounds.min.x).ToList();
@@ -206,8 +183,6 @@ namespace UnityEngine
             }
             return ba.min.x < bb.max.x && bb.min.x < ba.max.x && ba.min.y < bb.max.y && bb.min.y < ba.max.y;
         }
-
-        public static RaycastHit2D Linecast(Vector2 start, Vector2 end) { return Linecast(start, end, DefaultRaycastLayers); }
 
         /// <summary>The nearest collider on the layers of the mask that the segment from start to end touches.</summary>
         public static RaycastHit2D Linecast(Vector2 start, Vector2 end, int layerMask)

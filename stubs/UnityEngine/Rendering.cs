@@ -13,8 +13,6 @@ namespace UnityEngine
         Material m_Material;
         bool m_OwnMaterial;
 
-        public Material sharedMaterial { get { return m_Material; } set { m_Material = value; m_OwnMaterial = false; } }
-
         /// <summary>As in Unity, reading material gives this renderer its own copy of the shared one.</summary>
         public Material material
         {
@@ -22,7 +20,7 @@ namespace UnityEngine
             {
                 if (!m_OwnMaterial)
                 {
-                    m_Material = m_Material ? new Material(m_Material) : new Material((Shader)null);
+                    m_Material = m_Material ? new Material(m_Material) : new Material();
                     m_OwnMaterial = true;
                 }
                 return m_Material;
@@ -50,29 +48,21 @@ namespace UnityEngine
         }
     }
 
-    public class Shader : Object
-    {
-        public static Shader Find(string name) { return new Shader { name = name }; }
-    }
-
     public class Material : Object
     {
-        public Shader shader;
         readonly Dictionary<string, object> m_Properties = new Dictionary<string, object>();
 
-        public Material(Shader shader) { this.shader = shader; }
+        internal Material() { }
 
         public Material(Material source)
         {
-            shader = source.shader;
             name = source.name;
             foreach (var p in source.m_Properties) m_Properties[p.Key] = p.Value;
         }
 
         T Get<T>(string key) { return m_Properties.TryGetValue(key, out object v) ? (T)v : default(T); }
 
-        public Color color { get { return m_Properties.ContainsKey("_Color") ? GetColor("_Color") : Color.white; } set { SetColor("_Color", value); } }
-        public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
+        public Texture mainTexture { get { return Get<Texture>("_MainTex"); } set { SetTexture("_MainTex", value); } }
         public void SetColor(string n, Color value) { m_Properties[n] = value; }
         public Color GetColor(string n) { return Get<Color>(n); }
         public void SetInt(string n, int value) { m_Properties[n] = value; }
@@ -80,7 +70,6 @@ namespace UnityEngine
         public void SetFloat(string n, float value) { m_Properties[n] = value; }
         public float GetFloat(string n) { return Get<float>(n); }
         public void SetTexture(string n, Texture value) { m_Properties[n] = value; }
-        public Texture GetTexture(string n) { return Get<Texture>(n); }
     }
 
     public enum FilterMode { Point, Bilinear, Trilinear }
@@ -101,8 +90,7 @@ namespace UnityEngine
     {
         Color[] m_Pixels;
 
-        public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
-        public Texture2D(int width, int height, TextureFormat format, bool mipmap) : this(width, height, format, mipmap, false) { }
+        public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true, false) { }
 
         public Texture2D(int width, int height, TextureFormat format, bool mipmap, bool linear)
         {
@@ -127,7 +115,6 @@ namespace UnityEngine
 
         public void SetPixels(Color[] colors) { SetPixels(colors, 0); }
         public void SetPixels(Color[] colors, int miplevel) { Array.Copy(colors, m_Pixels, Math.Min(colors.Length, m_Pixels.Length)); }
-        public Color[] GetPixels() { return GetPixels(0); }
         public Color[] GetPixels(int miplevel) { return (Color[])m_Pixels.Clone(); }
         public void Apply() { }
         public void Apply(bool updateMipmaps) { }
@@ -144,10 +131,8 @@ namespace UnityEngine
         public Texture2D texture { get; private set; }
         public Rect rect { get; private set; }
         public Vector2 pivot { get; private set; }
-        public float pixelsPerUnit { get; private set; }
+        float pixelsPerUnit;
         public Bounds bounds { get { return new Bounds(Vector3.zero, new Vector3(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit, 0f)); } }
-
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return Create(texture, rect, pivot, 100f); }
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit)
         {
@@ -158,11 +143,7 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public float orthographicSize = 5f;
-        public bool orthographic = true;
-        public Color backgroundColor = Color.black;
         public RenderTexture targetTexture;
-        public int cullingMask = -1;
-        public float depth;
 
         /// <summary>The first enabled camera tagged "MainCamera".</summary>
         public static Camera main
@@ -179,9 +160,9 @@ namespace UnityEngine
             }
         }
 
-        public int pixelWidth { get { return Screen.width; } }
-        public int pixelHeight { get { return Screen.height; } }
-        public float aspect { get { return (float)pixelWidth / pixelHeight; } }
+        int pixelWidth { get { return Screen.width; } }
+        int pixelHeight { get { return Screen.height; } }
+        float aspect { get { return (float)pixelWidth / pixelHeight; } }
 
         public Vector3 WorldToViewportPoint(Vector3 p)
         {
@@ -189,7 +170,7 @@ namespace UnityEngine
             return new Vector3((v.x / (orthographicSize * aspect) + 1f) / 2f, (v.y / orthographicSize + 1f) / 2f, v.z);
         }
 
-        public Vector3 ViewportToWorldPoint(Vector3 v)
+        Vector3 ViewportToWorldPoint(Vector3 v)
         {
             Vector3 c = transform.position;
             return new Vector3(c.x + (v.x * 2f - 1f) * orthographicSize * aspect, c.y + (v.y * 2f - 1f) * orthographicSize, c.z + v.z);
@@ -215,14 +196,9 @@ namespace UnityEngine
         public readonly List<string> triggers = new List<string>();
 
         public void SetTrigger(string name) { triggers.Add(name); }
-        public void ResetTrigger(string name) { triggers.Remove(name); }
-        public void Play(string stateName) { }
     }
 
-    public class AudioClip : Object
-    {
-        public float length;
-    }
+    public class AudioClip : Object { }
 
     public class AudioSource : Behaviour
     {
@@ -230,13 +206,11 @@ namespace UnityEngine
         public float volume = 1f;
         public float pitch = 1f;
         public bool loop;
-        public bool mute;
         public float time;
         public bool isPlaying { get; private set; }
 
         public void Play() { isPlaying = clip; time = 0f; }
         public void Stop() { isPlaying = false; }
-        public void Pause() { isPlaying = false; }
         public void PlayOneShot(AudioClip clip) { }
         public void PlayOneShot(AudioClip clip, float volumeScale) { }
     }
@@ -254,8 +228,7 @@ namespace UnityEngine
         /// <summary>There are no resources: a blank placeholder of the asked type, named by its path.</summary>
         public static Object Load(string path, Type systemTypeInstance)
         {
-            Object o = systemTypeInstance == typeof(Material) ? new Material((Shader)null)
-                : (Object)Activator.CreateInstance(systemTypeInstance, true);
+            var o = (Object)Activator.CreateInstance(systemTypeInstance, true);
             o.name = path;
             return o;
         }

@@ -15,7 +15,7 @@ namespace UnityEngine
         public static float smoothDeltaTime { get { return Engine.s_DeltaTime; } }
         public static float unscaledDeltaTime { get { return Engine.s_UnscaledDeltaTime; } }
         public static float realtimeSinceStartup { get { return (float)Engine.s_Realtime; } }
-        public static float fixedDeltaTime { get; set; } = 0.02f;
+        public static float fixedDeltaTime { get { return 0.02f; } }
         public static int frameCount { get { return Engine.s_FrameCount; } }
         public static float timeScale { get { return Engine.s_TimeScale; } set { Engine.s_TimeScale = value; } }
     }
@@ -83,9 +83,8 @@ namespace UnityEngine
 
     public static class Screen
     {
-        public static int width { get; private set; } = 1024;
-        public static int height { get; private set; } = 768;
-        public static void SetResolution(int w, int h, bool fullscreen) { width = w; height = h; }
+        public static int width { get { return 1024; } }
+        public static int height { get { return 768; } }
     }
 
     public static class Application
@@ -173,14 +172,11 @@ namespace UnityEngine
         public static string GetString(string key) { return GetString(key, ""); }
         public static string GetString(string key, string defaultValue) { return Get(key, 's') ?? defaultValue; }
         public static bool HasKey(string key) { return Values.ContainsKey(key); }
-        public static void DeleteKey(string key) { if (Values.Remove(key)) Save(); }
-        public static void DeleteAll() { Values.Clear(); Save(); }
     }
 
     public static class Debug
     {
         public static void Log(object message) { Engine.Log.Add(message == null ? "Null" : message.ToString()); }
-        public static void LogWarning(object message) { Log(message); }
 
         public static void LogError(object message)
         {
@@ -192,7 +188,6 @@ namespace UnityEngine
         public static void LogException(Exception exception) { Engine.LogException(exception); }
         public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
         public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
     }
 }
 
@@ -219,8 +214,6 @@ namespace UnityEngine.SceneManagement
         internal static void ClearHandlers() { sceneLoaded = null; }
 
         internal static void RaiseLoaded(string name) { sceneLoaded?.Invoke(new Scene { name = name }, LoadSceneMode.Single); }
-
-        public static Scene GetActiveScene() { return new Scene { name = Engine.s_ActiveScene }; }
 
         public static void LoadScene(string sceneName)
         {

@@ -41,8 +41,7 @@ namespace UnityEngine.UI
     public class InputField : Selectable
     {
         public string text = "";
-        public bool isFocused { get; private set; }
-        public void ActivateInputField() { isFocused = true; }
+        public void ActivateInputField() { }
     }
 }
 
