@@ -1,13 +1,11 @@
 // Replacement of Steamworks.NET's SteamManager: the one object that starts the (stand-in) Steam
 // client and runs its callbacks each frame. It makes itself on first use of Initialized, as a
-// GameObject "SteamManager" kept across scene loads; Initialized says whether Steam is running
-// (setting STEAM_RUNNING, see Steamworks.cs).
+// GameObject "SteamManager" kept across scene loads. The stand-in client is always running.
 using UnityEngine;
 
 public class SteamManager : MonoBehaviour
 {
 	static SteamManager instance;
-	bool initialized;
 
 	public static bool Initialized
 	{
@@ -17,7 +15,7 @@ public class SteamManager : MonoBehaviour
 			{
 				new GameObject("SteamManager").AddComponent<SteamManager>();
 			}
-			return instance.initialized;
+			return true;
 		}
 	}
 
@@ -30,16 +28,12 @@ public class SteamManager : MonoBehaviour
 		}
 		instance = this;
 		DontDestroyOnLoad(gameObject);
-		initialized = System.Environment.GetEnvironmentVariable("STEAM_RUNNING") != "0";
 		Steamworks.SteamCalls.Clear();
 	}
 
 	void Update()
 	{
-		if (initialized)
-		{
-			Steamworks.SteamCalls.RunCallbacks();
-		}
+		Steamworks.SteamCalls.RunCallbacks();
 	}
 
 	void OnDestroy()

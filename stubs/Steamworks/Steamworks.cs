@@ -1,7 +1,5 @@
 // Replacement of Steamworks.NET (the Steam client API): a plain stand-in with no real Steam.
 // Settings (environment variables):
-//   STEAM_RUNNING         "0" acts as if the Steam client is not running (SteamManager.Initialized
-//                         false); anything else, or unset, counts as running.
 //   STEAM_PERSONA_NAME    the name SteamFriends.GetPersonaName gives (default "Player").
 //   STEAM_CURRENT_PLAYERS the count NumberOfCurrentPlayers_t.m_cPlayers gives (default 1); a value
 //                         that is not a whole number makes the call fail (m_bSuccess 0).
