@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 // The engine's world is static: the tests run one at a time.
@@ -47,6 +48,28 @@ public abstract class EngineTest : IDisposable
         fields(c);
         go.SetActive(true);
         return c;
+    }
+
+    /// <summary>Puts an object and its children on the DONOTDELETE layer, so they stay over SpawnNewScene.</summary>
+    protected static GameObject Keep(GameObject go)
+    {
+        foreach (Transform t in go.GetComponentsInChildren<Transform>(true)) t.gameObject.layer = LayerMask.NameToLayer("DONOTDELETE");
+        return go;
+    }
+
+    /// <summary>The kept Transitioner with its four slides, Canvas_Transition and Trans_Destination.</summary>
+    protected static Transition MakeTransitioner()
+    {
+        Transition trans = Make<Transition>("Transitioner", t =>
+        {
+            t.gameObject.AddComponent<AudioSource>();
+            t.topSlide = Make("Top", t.transform); t.botSlide = Make("Bottom", t.transform);
+            t.leftSlide = Make("Left", t.transform); t.rightSlide = Make("Right", t.transform);
+            Make("Canvas_Transition", t.transform, typeof(Canvas));
+            Make("Trans_Destination", t.transform, typeof(Text));
+        });
+        Keep(trans.gameObject);
+        return trans;
     }
 
     /// <summary>The camera and screen markers every screen has (the world is 256 x 192 units), and the persistent

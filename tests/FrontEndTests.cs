@@ -32,15 +32,8 @@ public class FrontEndTests : EngineTest
         });
         Make("Text_LoadSave", cp.transform, typeof(Text));
         GameObject.Find("Main Camera").AddComponent<PostEffect>();
-        Transition trans = Make<Transition>("Transitioner", t =>
-        {
-            t.gameObject.AddComponent<AudioSource>();
-            t.topSlide = Make("Top", t.transform); t.botSlide = Make("Bot", t.transform);
-            t.leftSlide = Make("Left", t.transform); t.rightSlide = Make("Right", t.transform);
-            Make("Trans_Destination", t.transform, typeof(Text));
-        });
-        foreach (Transform t in trans.GetComponentsInChildren<Transform>().Concat(cp.GetComponentsInChildren<Transform>()))
-            t.gameObject.layer = cp.gameObject.layer;
+        MakeTransitioner();
+        Keep(cp.gameObject);
 
         MakeAll(typeof(CanvasGroup), new[] { "Logo", "MenuScreen", "LoadSlots", "YesNo", "SettingsScreen", "NameInput", "CreditsScreen", "RedefineKeysScreen" },
             Names("LS_{0}_TextGroup", 3));

@@ -46,11 +46,6 @@ public class HighScoreTests : EngineTest
         return cp;
     }
 
-    static void Keep(GameObject go)
-    {
-        foreach (Transform t in go.GetComponentsInChildren<Transform>(true)) t.gameObject.layer = LayerMask.NameToLayer("DONOTDELETE");
-    }
-
     static Text Slot(string column, int n) { return GameObject.Find("HiScore_" + column + "_Slot_" + n).GetComponent<Text>(); }
 
     [Fact]
@@ -63,14 +58,7 @@ public class HighScoreTests : EngineTest
         for (int n = 0; n <= 10; n++)
             foreach (string column in new[] { "Rank", "Name", "Score" }) Make("HiScore_" + column + "_Slot_" + n, board.transform, typeof(Text));
         ConquestProgress cp = MakePlayer("Ace Pilot", 6500, map, null, null, null, null, board);
-        Keep(Make<Transition>("Transitioner", t =>
-        {
-            t.gameObject.AddComponent<AudioSource>();
-            t.topSlide = Make("Slide_Top", t.transform); t.botSlide = Make("Slide_Bottom", t.transform);
-            t.leftSlide = Make("Slide_Left", t.transform); t.rightSlide = Make("Slide_Right", t.transform);
-        }).gameObject);
-        Keep(Make("Canvas_Transition", typeof(Canvas)));
-        Keep(Make("Trans_Destination", typeof(Text)));
+        MakeTransitioner();
         FireButtonManager fire = Make<FireButtonManager>("Fire Button", f =>
         {
             f.gameObject.AddComponent<Image>(); f.gameObject.AddComponent<ETCButton>();

@@ -28,13 +28,6 @@ public class LoadoutAndDebriefTests : EngineTest
 
     static GameObject At(GameObject go, float x, float y) { go.transform.position = new Vector3(x, y, 0f); return go; }
 
-    /// <summary>Objects on the DONOTDELETE layer stay over SpawnNewScene.</summary>
-    static void Keep(GameObject go)
-    {
-        go.layer = LayerMask.NameToLayer("DONOTDELETE");
-        foreach (Transform c in go.transform) Keep(c.gameObject);
-    }
-
     /// <summary>The inspector's text assets: field txtFile_X reads src/Data/X.txt.</summary>
     static void Texts(MonoBehaviour mb)
     {
@@ -61,12 +54,7 @@ public class LoadoutAndDebriefTests : EngineTest
             c.planetName = "Planet name 1";
             fields(c);
         });
-        Make<Transition>("Transitioner", t =>
-        {
-            t.gameObject.AddComponent<AudioSource>();
-            t.topSlide = Child(t.gameObject, "Top"); t.botSlide = Child(t.gameObject, "Bottom");
-            t.leftSlide = Child(t.gameObject, "Left"); t.rightSlide = Child(t.gameObject, "Right");
-        });
+        MakeTransitioner();
         Make<FireButtonManager>("Fire Button", f =>
         {
             f.gameObject.AddComponent<Image>(); f.gameObject.AddComponent<ETCButton>();
@@ -74,11 +62,11 @@ public class LoadoutAndDebriefTests : EngineTest
             f.fireButton_Overlay = Child(f.gameObject, "Overlay", typeof(Image));
             f.rimSprites = Sprites(9); f.overlaySprites = Sprites(4);
         });
-        Make("Canvas_Transition", typeof(Canvas)); Make("FireButton_Text", typeof(Image));
+        Make("FireButton_Text", typeof(Image));
         Make<Joystick_Toggler>("Static Joystick", j => { j.gameObject.AddComponent<Image>(); Child(j.gameObject, "Thumb", typeof(Image)); });
-        foreach (string n in new[] { "Trans_Destination", "Text_LoadSave" }) Make(n, typeof(Text));
-        foreach (string n in new[] { "Main Camera", "SE_BL", "Screen_BL", "SE_TR", "Screen_TR", "LoadBorders", "Transitioner",
-            "Fire Button", "Static Joystick", "Canvas_Transition", "FireButton_Text", "Trans_Destination", "Text_LoadSave" }) Keep(GameObject.Find(n));
+        Make("Text_LoadSave", typeof(Text));
+        foreach (string n in new[] { "Main Camera", "SE_BL", "Screen_BL", "SE_TR", "Screen_TR", "LoadBorders",
+            "Fire Button", "Static Joystick", "FireButton_Text", "Text_LoadSave" }) Keep(GameObject.Find(n));
         return cp;
     }
 

@@ -27,20 +27,7 @@ public class TacticalMapTests : EngineTest
         cp.GenerateMap();
         for (int i = 0; i < 11; i++) cp.planetTypeDiscovered[i] = true;
         cp.playerName = "Ace";
-        Keep(Make<Transition>("Transitioner", t =>
-        {
-            t.gameObject.AddComponent<AudioSource>();
-            t.topSlide = Make("Top", t.transform); t.botSlide = Make("Bottom", t.transform);
-            t.leftSlide = Make("Left", t.transform); t.rightSlide = Make("Right", t.transform);
-            Make("Canvas_Transition", t.transform, typeof(Canvas));
-            Make("Trans_Destination", t.transform, typeof(Text));
-        }).gameObject);
-    }
-
-    static GameObject Keep(GameObject go)
-    {
-        foreach (Transform t in go.GetComponentsInChildren<Transform>(true)) t.gameObject.layer = LayerMask.NameToLayer("DONOTDELETE");
-        return go;
+        MakeTransitioner();
     }
 
     static GameObject Planet(int index)

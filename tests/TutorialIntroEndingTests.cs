@@ -21,12 +21,6 @@ public class TutorialIntroEndingTests : EngineTest
         base.Dispose();
     }
 
-    static GameObject Keep(GameObject go)
-    {
-        foreach (Transform t in go.GetComponentsInChildren<Transform>(true)) t.gameObject.layer = LayerMask.NameToLayer("DONOTDELETE");
-        return go;
-    }
-
     static Sprite[] Sprites(int n) { return Enumerable.Range(0, n).Select(i => new Sprite()).ToArray(); }
 
     static GameObject Find(string name) { return GameObject.Find(name); }
@@ -53,14 +47,7 @@ public class TutorialIntroEndingTests : EngineTest
             lines.searchingGroup = lines.headerGroup = lines.bodyGroup = lines.blackGroup = lines.gameObject;
             c.loadBorders = lines.gameObject;
         });
-        Keep(Make<Transition>("Transitioner", t =>
-        {
-            t.gameObject.AddComponent<AudioSource>();
-            t.topSlide = Make("Slide_Top", t.transform); t.botSlide = Make("Slide_Bottom", t.transform);
-            t.leftSlide = Make("Slide_Left", t.transform); t.rightSlide = Make("Slide_Right", t.transform);
-        }).gameObject);
-        Keep(Make("Canvas_Transition", typeof(Canvas)));
-        Keep(Make("Trans_Destination", typeof(Text)));
+        MakeTransitioner();
         MakeControls();
         return cp;
     }
