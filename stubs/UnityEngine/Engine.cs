@@ -35,7 +35,7 @@ namespace UnityEngine
         static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
         static readonly List<InvokeCall> s_Invokes = new List<InvokeCall>();
         static readonly List<KeyValuePair<Object, double>> s_DestroyQueue = new List<KeyValuePair<Object, double>>();
-        static readonly Dictionary<string, MethodInfo> s_Methods = new Dictionary<string, MethodInfo>();
+        static readonly Dictionary<(Type, string, int), MethodInfo> s_Methods = new Dictionary<(Type, string, int), MethodInfo>();
 
         class InvokeCall { public MonoBehaviour owner; public string name; public double time; }
 
@@ -148,7 +148,7 @@ namespace UnityEngine
         /// the most derived first.</summary>
         internal static MethodInfo FindMethod(Type type, string name, int argc)
         {
-            string key = type.FullName + "|" + name + "|" + argc;
+            var key = (type, name, argc);
             if (s_Methods.TryGetValue(key, out MethodInfo found)) return found;
             for (Type t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(object); t = t.BaseType)
             {
