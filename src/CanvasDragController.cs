@@ -159,11 +159,6 @@ public class CanvasDragController : MonoBehaviour
 					Debug.Log ("Trigger DOWN RIGHT");
 					direction = new Vector2(1.0f,-1.0f);
 				}	
-
-				
-				// The sent vector is the sector vector negated. Knob straight up gives angle 270,
-				// sector (0,1), and (0,-1) is sent.
-				direction *= -1;
 			}
 			else
 			{

@@ -87,7 +87,7 @@ public class Draggable : MonoBehaviour
 				dragging = true;
 				
 				// The mapping matches CanvasDragController. Exact boundary angles leave the
-				// direction zero, and the result is negated below.
+				// direction zero.
 				float angle = Mathf.Atan2(centrePos.y - transform.position.y , centrePos.x - transform.position.x) * 180 / Mathf.PI;
 				
 				if (angle < 0)
@@ -134,9 +134,6 @@ public class Draggable : MonoBehaviour
 				{
 					direction = new Vector2(1.0f,-1.0f);
 				}	
-
-				direction *= -1;
-				
 			}
 			else
 			{

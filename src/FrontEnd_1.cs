@@ -525,6 +525,7 @@ public class FrontEnd_1 : MonoBehaviour
 	{
 		// Stored as the row index, and read back into onKeysRow in Start.
 		PlayerPrefs.SetInt("setting_KeysConfig", onKeysRow);
+		GetComponent<Input_Manager>().LoadKeysConfig();
 		GameObject.Find("RedefineKeysScreen").GetComponent<CanvasGroup>().alpha = 0f;
 		Toggle_MainMenu(true);
 		GameObject.Find("Logo").GetComponent<CanvasGroup>().alpha = 1f;

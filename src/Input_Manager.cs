@@ -15,6 +15,13 @@ public class Input_Manager : MonoBehaviour {
 	void Awake()
 	{
 		player = ReInput.players.GetPlayer(0);
+		LoadKeysConfig();
+	}
+
+	//load the keyboard layout saved by the front end's redefine keys screen: row 0 the arrow keys, row 1 W A S D
+	public void LoadKeysConfig()
+	{
+		player.controllers.maps.LoadMap(ControllerType.Keyboard, 0, "Default", PlayerPrefs.GetInt("setting_KeysConfig") == 1 ? "WASD" : "Default");
 	}
 
 	//PC controls

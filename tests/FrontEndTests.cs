@@ -147,6 +147,10 @@ public class FrontEndTests : EngineTest
         Press(KeyCode.DownArrow);
         Fire();
         Assert.Equal(1, PlayerPrefs.GetInt("setting_KeysConfig"));
+        Press(KeyCode.DownArrow); // applied at once: the arrows no longer move the cursor, S does
+        Assert.Equal(2f, CursorRow());
+        Press(KeyCode.S);
+        Assert.Equal(1f, CursorRow());
 
         NewRun();
         BuildFrontEnd();

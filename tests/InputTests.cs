@@ -66,12 +66,12 @@ public class InputTests : EngineTest
         Keys(false, KeyCode.RightArrow, KeyCode.Space);
         Assert.Equal(new[] { "release", "0,0" }, Frame());
 
-        // The stick sends the opposite of the way the knob is dragged, as written.
+        // The stick sends the way the knob is dragged.
         Input.mousePosition = new Vector3(300f, 300f, 0f);
         stick.BeginDrag();
         Input.mousePosition = new Vector3(300f, 360f, 0f);
         stick.OnDrag();
-        Assert.Equal(new[] { "0,-1" }, Frame());
+        Assert.Equal(new[] { "0,1" }, Frame());
         Assert.True(stick.dragging);
         input.Clear();
         stick.OnClick();
@@ -82,13 +82,6 @@ public class InputTests : EngineTest
         input.Clear();
         stick.OnClick();
         Assert.Equal(new[] { "release" }, input);
-
-        // Redefine keys row 1: W A S D move, the arrows do nothing.
-        PlayerPrefs.SetInt("setting_KeysConfig", 1);
-        Keys(true, KeyCode.UpArrow, KeyCode.A);
-        Assert.Equal(new[] { "-1,0", "0,0" }, Frame());
-        Keys(true, KeyCode.W);
-        Assert.Equal(new[] { "-1,1", "0,0" }, Frame());
         Assert.Empty(Engine.Errors);
     }
 
@@ -99,7 +92,7 @@ public class InputTests : EngineTest
         go.GetComponent<Input_Manager>().allowControl = true;
         CanvasDragController stick = Make<CanvasDragController>("Stick", s => s.inputDestination = go);
         Engine.Frame();
-        // Knob moved by (x, y) pixels; the stick sends the opposite way; within 48 pixels it sends nothing.
+        // Knob moved by (x, y) pixels; the stick sends that way; within 48 pixels it sends nothing.
         var sent = new List<string>();
         foreach ((float x, float y) in new[] { (40f, 0f), (60f, 0f), (50f, 50f), (0f, 60f), (-50f, 50f), (-60f, 0f), (-50f, -50f), (0f, -60f), (50f, -50f) })
         {
@@ -110,7 +103,7 @@ public class InputTests : EngineTest
             sent.Add(Frame()[0]);
             stick.EndDrag();
         }
-        Assert.Equal(new[] { "0,0", "-1,0", "-1,-1", "0,-1", "1,-1", "1,0", "1,1", "0,1", "-1,1" }, sent);
+        Assert.Equal(new[] { "0,0", "1,0", "1,1", "0,1", "-1,1", "-1,0", "-1,-1", "0,-1", "1,-1" }, sent);
 
         // Draggable, in the world under the main camera (4 pixels a unit): the touch panel is named on mouse down,
         // lockX keeps the knob on its vertical line, and it sends only while the dragger is in use.
@@ -124,7 +117,7 @@ public class InputTests : EngineTest
         Input.mousePosition = new Vector3(712f, 584f, 0f);
         knob.SendMessage("OnMouseDrag");
         Assert.Equal(new Vector3(128f, 146f, 0f), knob.transform.position);
-        Assert.Equal(new[] { "0,-1" }, Frame());
+        Assert.Equal(new[] { "0,1" }, Frame());
         ConquestProgress.useDragger = false;
         Assert.Empty(Frame());
         Assert.True(knob.dragging);

@@ -1,10 +1,10 @@
 // Replacement of Rewired, the input library: ReInput.players.GetPlayer(0) and the Player calls the
 // game's scripts make, for the actions "Fire", "Horizontal" and "Vertical" on the keyboard.
 // Keys are read from the engine's key state (Input.GetKey/GetKeyDown/GetKeyUp, set by the host).
-// The layout is the row saved by the front end's redefine-keys screen, PlayerPrefs
-// "setting_KeysConfig", read on each call:
-//   row 0 (the default): arrow keys move, Space fires;
-//   row 1:               W A S D move,   Space fires.
+// Two keyboard map layouts of the category "Default" stand in for the maps of Rewired's editor data:
+//   "Default" (loaded at start): arrow keys move, Space fires;
+//   "WASD":                      W A S D move,   Space fires.
+// The keyboard holds one map of the category; player.controllers.maps.LoadMap puts the named layout in its place.
 // GetAxisRaw is digital: -1, 0 or 1 (both keys of an axis held gives 0). GetAxis is that value through the
 // digital axis simulation of Rewired's default input behavior: each frame it moves toward the raw value by
 // 3 units a second (sensitivity 3, gravity 3), jumping to 0 first when the raw value reverses (snap). A script
@@ -35,9 +35,15 @@ namespace Rewired
 		}
 	}
 
+	public enum ControllerType
+	{
+		Keyboard
+	}
+
 	public class Player
 	{
 		public readonly int id;
+		public readonly ControllerHelper controllers = new ControllerHelper();
 		// Per axis action: the simulated value and the frame it was last brought up to.
 		internal readonly Dictionary<string, KeyValuePair<float, int>> axes = new Dictionary<string, KeyValuePair<float, int>>();
 
@@ -76,7 +82,7 @@ namespace Rewired
 
 		public float GetAxisRaw(string actionName)
 		{
-			bool row1 = PlayerPrefs.GetInt("setting_KeysConfig") == 1;
+			bool row1 = controllers.maps.keyboardLayout == "WASD";
 			KeyCode negative, positive;
 			if (actionName == "Horizontal")
 			{
@@ -105,6 +111,25 @@ namespace Rewired
 				return KeyCode.Space;
 			}
 			throw new System.ArgumentException("Rewired: no button action named \"" + actionName + "\"");
+		}
+
+		public class ControllerHelper
+		{
+			public readonly MapHelper maps = new MapHelper();
+
+			public class MapHelper
+			{
+				internal string keyboardLayout = "Default";
+
+				public void LoadMap(ControllerType controllerType, int controllerId, string categoryName, string layoutName)
+				{
+					if (categoryName != "Default" || (layoutName != "Default" && layoutName != "WASD"))
+					{
+						throw new System.ArgumentException("Rewired: no keyboard map of category \"" + categoryName + "\" and layout \"" + layoutName + "\"");
+					}
+					keyboardLayout = layoutName;
+				}
+			}
 		}
 	}
 }
