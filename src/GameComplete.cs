@@ -167,7 +167,8 @@ public class GameComplete : MonoBehaviour {
 		
 		yield return new WaitForSeconds(20f);
 		
-		
+		// The campaign is over: the front end's own PROGRESS_PERMANENT takes over.
+		Destroy(GameObject.Find("PROGRESS_PERMANENT"));
 		SceneManager.LoadScene("FrontEnd");
 		
 		

@@ -1940,6 +1940,8 @@ public class TacticalMap : MonoBehaviour
 				
 				yield return new WaitForSeconds(0.25f);
 				
+				// The campaign is left: the front end's own PROGRESS_PERMANENT takes over, so a new campaign starts clean.
+				Destroy(GameObject.Find("PROGRESS_PERMANENT"));
 				SceneManager.LoadScene("FrontEnd");
 				
 				yield return null;

@@ -23,11 +23,11 @@ public class FrontEndTests : EngineTest
 
     /// <summary>The "FrontEnd" scene: PROGRESS_PERMANENT (groups 0 and 6), Transitioner, the menu objects, the
     /// input object KeyboardInput_FrontEnd with FrontEnd_1 and Input_Manager, and DomainLock.</summary>
-    static ConquestProgress BuildFrontEnd()
+    static ConquestProgress BuildFrontEnd(GameObject[] groups = null)
     {
         ConquestProgress cp = MakeProgress(c =>
         {
-            c.game_Group = new[] { Engine.Prefab("Group_TacticalMap"), null, null, null, null, null, Engine.Prefab("Group_Intro") };
+            c.game_Group = groups ?? new[] { Engine.Prefab("Group_TacticalMap"), null, null, null, null, null, Engine.Prefab("Group_Intro") };
             c.w_Perks = new int[7]; c.w_Missiles = new int[7]; c.w_BBalls = new int[7]; c.w_Probes = new int[7];
         });
         Make("Text_LoadSave", cp.transform, typeof(Text));
@@ -167,6 +167,48 @@ public class FrontEndTests : EngineTest
         for (int i = 0; i < 3; i++) Press(KeyCode.S);
         Fire(); // Quit
         Assert.True(Engine.QuitRequested);
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
+    public void ASecondCampaignInTheSameRunStartsCleanAndTheGameTimeCountsOnce()
+    {
+        // The scene's group prefabs are assets: the front end built again after a load refers to the same ones.
+        GameObject[] groups = { TacticalMapTests.MapGroup(), null, null, null, null, null, Engine.Prefab("Group_Intro") };
+        ConquestProgress a = BuildFrontEnd(groups);
+        Fire();
+        Fire(); // slot 0
+        GameObject.Find("NI_InputField").GetComponent<InputField>().text = "A";
+        GameObject.Find("KeyboardInput_FrontEnd").GetComponent<FrontEnd_1>().OnNameEntered("A");
+        Assert.True(Engine.RunUntil(() => GameObject.Find("Group_Intro(Clone)") != null, 600));
+        a.tutorialStatus = ConquestProgress.TutState.Done; // campaign A played: planets, score, zogs
+        a.numPlanetsCompleted = 9; a.playerScore = 5000; a.zogs = 300;
+        a.SpawnNewScene(0);
+        Engine.RunFor(1f);
+        Press(KeyCode.Space, 0.3f);
+        Press(KeyCode.DownArrow, 0.3f);
+        Press(KeyCode.Space); // base menu: quit
+        Assert.True(Engine.RunUntil(() => Engine.LoadedScenes.Contains("FrontEnd"), 600));
+        Engine.Frame();
+
+        BuildFrontEnd(groups);
+        Press(KeyCode.DownArrow);
+        Fire();
+        Press(KeyCode.DownArrow);
+        Fire(); // slot 1
+        GameObject.Find("NI_InputField").GetComponent<InputField>().text = "B";
+        GameObject.Find("KeyboardInput_FrontEnd").GetComponent<FrontEnd_1>().OnNameEntered("B");
+        Assert.True(Engine.RunUntil(() => GameObject.Find("Group_Intro(Clone)") != null, 600));
+        Assert.Equal("B", PlayerPrefs.GetString("playerName_1"));
+        Assert.Equal(new[] { 0, 0, 0 }, new[] { "numPlanetsCompleted_1", "playerScore_1", "zogs_1" }.Select(k => PlayerPrefs.GetInt(k)));
+        Assert.InRange(PlayerPrefs.GetInt("gameTime_1"), 0, 1);
+        ConquestProgress b = GameObject.Find("PROGRESS_PERMANENT").GetComponent<ConquestProgress>();
+        int time = b.gameTime;
+        Engine.RunFor(10f); // a tick waits a second of real time and then the frame's end
+        Assert.InRange(b.gameTime - time, 9, 10);
+        b.SpawnNewScene(0);
+        Engine.Frame();
+        Assert.NotNull(GameObject.Find("TacticalMap"));
         Assert.Empty(Engine.Errors);
     }
 

@@ -44,7 +44,7 @@ public class TacticalMapTests : EngineTest
 
     /// <summary>Group 0: the map's objects as TacticalMap, ZMail_Manager, SpaceParallax and the fire button find
     /// them. The station lies under the cross-hair when FloatMap is at GenerateMap's (96, 96).</summary>
-    static GameObject MapGroup()
+    internal static GameObject MapGroup()
     {
         Transform r = Engine.Prefab("Group_0").transform;
         foreach (string n in "PlanetGridGroup PlanetLineGroup FlashMapMarker".Split(' ')) Make(n, r);

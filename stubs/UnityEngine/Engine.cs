@@ -357,7 +357,7 @@ namespace UnityEngine
             string scene = s_PendingScene;
             s_PendingScene = null;
             foreach (GameObject go in s_Objects.ToArray())
-                if (go.IsAlive && ReferenceEquals(go.transform.m_Parent, null) && !go.m_KeepOnLoad) DestroyNow(go);
+                if (go.IsAlive && ReferenceEquals(go.transform.m_Parent, null) && !go.m_KeepOnLoad && !go.m_IsPrefab) DestroyNow(go);
             s_Objects.RemoveAll(g => g.m_Destroyed);
             s_Behaviours.RemoveAll(b => !b.IsAlive);
             SceneManagement.SceneManager.RaiseLoaded(scene);
