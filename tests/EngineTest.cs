@@ -50,6 +50,15 @@ public abstract class EngineTest : IDisposable
         return c;
     }
 
+    /// <summary>A key held for the given time, then let go for a frame.</summary>
+    protected static void Hold(KeyCode key, float seconds)
+    {
+        Input.SetKey(key, true);
+        Engine.RunFor(seconds);
+        Input.SetKey(key, false);
+        Engine.Frame();
+    }
+
     /// <summary>Puts an object and its children on the DONOTDELETE layer, so they stay over SpawnNewScene.</summary>
     protected static GameObject Keep(GameObject go)
     {

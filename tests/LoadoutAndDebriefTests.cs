@@ -181,15 +181,7 @@ public class LoadoutAndDebriefTests : EngineTest
 
     // ---- input and look-ups ----
 
-    static void Press(KeyCode key, float seconds)
-    {
-        Input.SetKey(key, true);
-        Engine.RunFor(seconds);
-        Input.SetKey(key, false);
-        Engine.Frame();
-    }
-
-    static void Tap(KeyCode key) { Press(key, 0.05f); }
+    static void Tap(KeyCode key) { Hold(key, 0.05f); }
 
     static string Text(string name) { return GameObject.Find(name).GetComponent<Text>().text; }
 
@@ -269,7 +261,7 @@ public class LoadoutAndDebriefTests : EngineTest
         Assert.Equal("BBallDefault(Clone)", GameObject.Find("Ship").GetComponent<WeapSelect_PlayerShip>().buddyBall.name);
         Tap(KeyCode.DownArrow);
         Engine.RunFor(0.4f);
-        Press(KeyCode.Space, 1.2f);
+        Hold(KeyCode.Space, 1.2f);
         Assert.True(Engine.RunUntil(() => Spawned("Group_Map"), 600));
         Assert.Equal(new[] { 3, 7, 7, 5 }, new[] { cp.weap_Perk, cp.weap_Missile, cp.weap_BBall, cp.weap_Probe });
         Assert.Empty(Engine.Errors);
@@ -280,9 +272,9 @@ public class LoadoutAndDebriefTests : EngineTest
     {
         ConquestProgress cp = LoadoutProgress();
         OpenLoadout(cp, Weap_Selection.GState.LoadoutInfoActive);
-        Press(KeyCode.Space, 0.6f);
+        Hold(KeyCode.Space, 0.6f);
         Engine.RunFor(0.5f);
-        Press(KeyCode.Space, 0.6f);
+        Hold(KeyCode.Space, 0.6f);
         Assert.True(Engine.RunUntil(() => Spawned("Group_Level") || Spawned("Group_Map"), 600));
         Assert.True(Spawned("Group_Level"));
         Assert.Empty(Engine.Errors);
@@ -304,7 +296,7 @@ public class LoadoutAndDebriefTests : EngineTest
         Engine.RunFor(1f);
         Tap(KeyCode.DownArrow);
         Engine.RunFor(0.4f);
-        Press(KeyCode.Space, 1.2f);
+        Hold(KeyCode.Space, 1.2f);
         Assert.True(Engine.RunUntil(() => Spawned("Group_Map"), 600));
         Assert.Equal(new[] { 3, 7, 0, 5 }, new[] { cp.weap_Perk, cp.weap_Missile, cp.weap_BBall, cp.weap_Probe });
         Assert.Empty(Engine.Errors);
@@ -387,7 +379,7 @@ public class LoadoutAndDebriefTests : EngineTest
         Assert.Equal(1, Count("Missile_1_2_stars"));
         Assert.Equal(1, Count("Missile_1_2_maxout"));
 
-        Press(KeyCode.Space, 1.2f);
+        Hold(KeyCode.Space, 1.2f);
         Assert.True(Engine.RunUntil(() => Spawned("Group_Map"), 600));
         Assert.Equal(8, cp.onShopColumn);
         Assert.Empty(Engine.Errors);

@@ -180,14 +180,6 @@ public class ShipTests : EngineTest
         return ps;
     }
 
-    static void Press(KeyCode key, float seconds)
-    {
-        Input.SetKey(key, true);
-        Engine.RunFor(seconds);
-        Input.SetKey(key, false);
-        Engine.Frame();
-    }
-
     /// <summary>Holds fire until the bar's pointer has passed the given segment, then lets go.</summary>
     static void SelectOnBar(PlayerShip ship, int segment)
     {
@@ -218,16 +210,16 @@ public class ShipTests : EngineTest
         PlayerShip ship = MakeShip(new[] { 7, 0, 7, 7 }, new[] { 0, 1, 0, 0 }, ps => ps.missileLower_Proto[0] = Missile(typeof(P_Missile_White), 1));
         Assert.Equal(new Vector3(64, 96, 0), ship.transform.position);
 
-        Press(KeyCode.RightArrow, 0.5f);
+        Hold(KeyCode.RightArrow, 0.5f);
         Engine.RunFor(0.5f);
         Vector3 moved = ship.transform.position;
         Engine.RunFor(0.5f);
         Assert.Equal(moved, ship.transform.position);
         Assert.True(moved.x > 100 && moved.x % 8 == 0 && moved.y == 96);
-        Press(KeyCode.UpArrow, 3f);
+        Hold(KeyCode.UpArrow, 3f);
         Assert.Equal(184, ship.transform.position.y);
 
-        Press(KeyCode.Space, 0.02f);
+        Hold(KeyCode.Space, 0.02f);
         Vector3 shot = GameObject.Find("Bullet(Clone)").transform.position;
         Engine.RunFor(0.2f);
         Assert.True(GameObject.Find("Bullet(Clone)").transform.position.x > shot.x);
@@ -241,7 +233,7 @@ public class ShipTests : EngineTest
         Assert.Equal(0, ship.tokensCollected);
         Assert.Equal(PlayerShip.PowState.Got, ship.powerUpStatus[1]);
         Engine.RunFor(0.2f);
-        Press(KeyCode.Space, 0.02f);
+        Hold(KeyCode.Space, 0.02f);
         Assert.NotNull(GameObject.Find("Missile(Clone)"));
 
         Hazard(ship.transform.position, "Enemies");
@@ -278,7 +270,7 @@ public class ShipTests : EngineTest
             Make("Layer", ps.perkProtos[2].transform, typeof(SpriteRenderer));
         });
         // In smooth mode the ship glides to its target on the grid.
-        Press(KeyCode.UpArrow, 0.3f);
+        Hold(KeyCode.UpArrow, 0.3f);
         Engine.RunFor(1f);
         Vector3 target = GameObject.Find("Ship_TargetPosition").transform.position;
         Assert.True(target.y > 96 && target.y % 8 == 0);
@@ -327,7 +319,7 @@ public class ShipTests : EngineTest
         int health = enemy.health;
         for (int i = 0; i < 10; i++)
         {
-            Press(KeyCode.Space, 0.02f);
+            Hold(KeyCode.Space, 0.02f);
             Engine.RunFor(0.3f);
         }
         int lost = health - enemy.health;
@@ -355,7 +347,7 @@ public class ShipTests : EngineTest
         }, extras: 2);
         Engine.RunFor(1f);
         Assert.Equal(orbs, Count("BallOrb(Clone)_TargetPosition"));
-        Press(KeyCode.Space, 0.02f);
+        Hold(KeyCode.Space, 0.02f);
         Assert.Equal(shots, Count("OrbShot(Clone)"));
         Assert.Empty(Engine.Errors);
     }
@@ -399,8 +391,8 @@ public class ShipTests : EngineTest
             cyan.trailPrefab = link;
             cyan.buddyBallProto = cyan.buddyBallProto_B = Orb("CyanOrb", typeof(BuddyBall_Cyan), Shot("OrbShot", 1));
         }, extras: 2);
-        Press(KeyCode.UpArrow, 0.6f);
-        Press(KeyCode.RightArrow, 0.6f);
+        Hold(KeyCode.UpArrow, 0.6f);
+        Hold(KeyCode.RightArrow, 0.6f);
         GameObject[] trail = UnityEngine.Object.FindObjectOfType<BuddyBallManager_Cyan>().shipTrail;
         Vector3[] orbs = UnityEngine.Object.FindObjectsOfType<BuddyBall_Cyan>().Select(o => o.transform.localPosition).OrderBy(p => p.y).ToArray();
         Vector3[] links = new[] { trail[4].transform.localPosition, trail[9].transform.localPosition, trail[14].transform.localPosition + new Vector3(4, -4, 0) }.OrderBy(p => p.y).ToArray();
@@ -442,7 +434,7 @@ public class ShipTests : EngineTest
             blue.secMiss_DL.transform.rotation = Quaternion.Euler(0, 0, -45);
         }, extras: 1);
         Assert.True(ship.gotMissile_Plus);
-        Press(KeyCode.Space, 0.02f);
+        Hold(KeyCode.Space, 0.02f);
         Engine.RunFor(0.5f);
         float[] turns = UnityEngine.Object.FindObjectsOfType<P_Missile_Default>().Select(m => m.transform.rotation.eulerAngles.z).OrderBy(z => z).ToArray();
         Assert.Equal(new[] { 0f, 0f, 45f, 45f, 315f, 315f }, turns.Select(z => (float)Math.Round(z)));
