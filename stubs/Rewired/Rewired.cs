@@ -82,17 +82,17 @@ namespace Rewired
 
 		public float GetAxisRaw(string actionName)
 		{
-			bool row1 = controllers.maps.keyboardLayout == "WASD";
+			bool wasd = controllers.maps.keyboardLayout == "WASD";
 			KeyCode negative, positive;
 			if (actionName == "Horizontal")
 			{
-				negative = row1 ? KeyCode.A : KeyCode.LeftArrow;
-				positive = row1 ? KeyCode.D : KeyCode.RightArrow;
+				negative = wasd ? KeyCode.A : KeyCode.LeftArrow;
+				positive = wasd ? KeyCode.D : KeyCode.RightArrow;
 			}
 			else if (actionName == "Vertical")
 			{
-				negative = row1 ? KeyCode.S : KeyCode.DownArrow;
-				positive = row1 ? KeyCode.W : KeyCode.UpArrow;
+				negative = wasd ? KeyCode.S : KeyCode.DownArrow;
+				positive = wasd ? KeyCode.W : KeyCode.UpArrow;
 			}
 			else
 			{
