@@ -261,8 +261,9 @@ public class Weap_Selection : MonoBehaviour {
 			}
 		}		
 		// For this column the standard-row target is set before the row is filled, which gives the
-		// same result as the order used for perks and missiles.
-		if(saveTarget == 7) { target = numBBalls; }
+		// same result as the order used for perks and missiles. A saved outrider no longer owned
+		// also opens on the standard row, as the preview ship falls back to it.
+		if(saveTarget == 7 || weap[saveTarget] == 0) { target = numBBalls; }
 		slots_BBalls[numBBalls].GetComponent<SpriteRenderer>().sprite = pfab_BBalls[7];
 		slots_BBallsIndex[numBBalls].x = 7;
 		bballs_Grades[numBBalls].GetComponent<SpriteRenderer>().sprite = null;

@@ -302,6 +302,22 @@ public class LoadoutAndDebriefTests : EngineTest
         Assert.Empty(Engine.Errors);
     }
 
+    [Fact]
+    public void ASavedOutriderNoLongerOwnedOpensAndLaunchesOnTheStandardRowTheShipShows()
+    {
+        ConquestProgress cp = LoadoutProgress(c => { c.w_BBalls = new[] { 0, 0, 2, 0, 0, 0, 0 }; c.weap_BBall = 4; });
+        OpenLoadout(cp, Weap_Selection.GState.LoadoutInfoActive);
+        Tap(KeyCode.Space);
+        Engine.RunFor(1f);
+        for (int i = 0; i < 2; i++) { Tap(KeyCode.RightArrow); Engine.RunFor(0.4f); }
+        Assert.Equal("BASIC OUTRIDER", Text("Text_ItemDescription_L1"));
+        Assert.Equal("BBallDefault(Clone)", GameObject.Find("Ship").GetComponent<WeapSelect_PlayerShip>().buddyBall.name);
+        Tap(KeyCode.Space);
+        Assert.True(Engine.RunUntil(() => Spawned("Group_Level"), 600));
+        Assert.Equal(7, cp.weap_BBall);
+        Assert.Empty(Engine.Errors);
+    }
+
     // ---- J14 ----
 
     static ConquestProgress DebriefProgress(Action<ConquestProgress> more)
