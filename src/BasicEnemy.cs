@@ -1191,6 +1191,10 @@ public class BasicEnemy : Enemy_Base
 			{
 				fol.GetComponent<BasicEnemy>().canBeStrippedForDifficulty		=	true;
 			}
+			else
+			{
+				fol.GetComponent<BasicEnemy>().canBeStrippedForDifficulty		=	false;
+			}
 			
 			if (follower_AltSprite)
 			{
