@@ -12,6 +12,7 @@ public class BasicEnemyCollision : MonoBehaviour {
 	public Sprite flashFrame;
 	public int tokenDeposit;
 	public GameObject token;
+	private Sprite restoreSprite;
 
 	// Use this for initialization
 	void Start () {
@@ -36,9 +37,10 @@ public class BasicEnemyCollision : MonoBehaviour {
 		if (bullet.CompareTag ("PlayerBullet")) {
 			health--;
 			if (health<=0) {
+				bool wasDestroyed = destroyed;
 				destroyed = true;
 				// Zero means no drop; any other value becomes the power-up's ID.
-				if (tokenDeposit!=0) {
+				if (tokenDeposit!=0 && !wasDestroyed) {
 					GameObject pow = Instantiate (token, transform.position, token.transform.rotation) as GameObject;
 					pow.GetComponent<PowerUp>().powerUpID = tokenDeposit;
 					// Parenting to the scrolling landscape makes the drop scroll with the level
@@ -63,6 +65,10 @@ public class BasicEnemyCollision : MonoBehaviour {
 
 	IEnumerator FlashFrame() {
 		Sprite oldSprite = gameObject.GetComponent<SpriteRenderer>().sprite;
+		if (oldSprite == flashFrame && restoreSprite != null) {
+			oldSprite = restoreSprite;
+		}
+		restoreSprite = oldSprite;
 		if (flashFrame) {
 			gameObject.GetComponent<SpriteRenderer>().sprite = flashFrame;
 		}
