@@ -51,6 +51,7 @@ public class BossWeakPoint : MonoBehaviour {
 		}
 	}
 	public void ReduceHealth(int damageAmount) {
+		if (health<=0) return;
 		health-=damageAmount;
 		if (health<=0) {
 			DeathSequence();
