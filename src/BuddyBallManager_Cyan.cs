@@ -156,11 +156,12 @@ public class BuddyBallManager_Cyan : BuddyBall_Base {
 	}
 	
 	/// <summary>
-	/// Builds a fresh ten-link chain; the links and balls from the previous level are not reused by
-	/// this code.
+	/// Builds a fresh ten-link chain; the links and balls from the previous level are destroyed, not
+	/// reused.
 	/// </summary>
 	public override void AddBuddyBall_2()
 	{
+		ClearChain();
 		Vector3 pos_A = ship.transform.position;
 		oldTrailPos = ship.transform.localPosition;
 		
@@ -196,8 +197,21 @@ public class BuddyBallManager_Cyan : BuddyBall_Base {
 		chainSize = 10;
 	}
 	
+	private void ClearChain()
+	{
+		for(int i = 0; i < chainSize; i++)
+		{
+			if(shipTrail[i] != null) Destroy(shipTrail[i]);
+		}
+		for(int b = 0; b < bball.Length; b++)
+		{
+			if(bball[b] != null) Destroy(bball[b]);
+		}
+	}
+	
 	public override void AddBuddyBall_Plus()
 	{
+		ClearChain();
 		Vector3 pos_A = ship.transform.position;
 		oldTrailPos = ship.transform.localPosition;
 		
