@@ -21,6 +21,7 @@ public class BuddyBallManager_Magenta : BuddyBall_Base
 	private bool showLines = true;
 	Rect overlay;
 	Texture2D tex;
+	Sprite overlaySprite;
 
 	GameObject flankPos_A1;
 	GameObject flankPos_A2;
@@ -289,6 +290,8 @@ public class BuddyBallManager_Magenta : BuddyBall_Base
 		// The rect is the whole texture and pivot is centred, at 1 pixel per unit.
 		Sprite s = Sprite.Create(tex, overlay, new Vector2(0.5f, 0.5f), 1);
 		GameObject.Find("ScreenOverlay").GetComponent<SpriteRenderer>().sprite = s;
+		if (overlaySprite != null) { Destroy(overlaySprite); }
+		overlaySprite = s;
 		// Apply uploads the pixels drawn above; the sprite shares the texture so it shows this
 		// frame's lines.
 		tex.Apply();
