@@ -24,7 +24,7 @@ public class BuddyBallManager_White : BuddyBall_Base
 	public override void Start()
 	{
 		// In smooth mode the rotation ticks eight times as often, e.g. 0.03 s becomes 0.00375 s,
-		// with the same step per tick.
+		// with an eighth of the step per tick.
 		if(ConquestProgress.smoothMode) {rotationDelay /=8;}
 		ship = GameObject.Find ("Ship");
 		transform.parent = ship.transform;
@@ -65,8 +65,8 @@ public class BuddyBallManager_White : BuddyBall_Base
 	{
 		while(true)
 		{
-			// Speeds up as levels are added: step 1, then 1.5, then 2 degrees per tick.
-			transform.Rotate(0, 0, rotationStep);
+			// Speeds up as levels are added: step 1, then 1.5, then 2 degrees per tick (an eighth of that in smooth mode).
+			transform.Rotate(0, 0, ConquestProgress.smoothMode ? rotationStep / 8 : rotationStep);
 			yield return new WaitForSeconds(rotationDelay);
 		}
 	}
@@ -128,10 +128,10 @@ public class BuddyBallManager_White : BuddyBall_Base
 			{
 				buddyBall_C.GetComponent<BuddyBall_White>().Fire();
 			}
-		}
 
-		// Runs even when firing was blocked.
-		StartCoroutine("DoFireCount");
+			// Runs only when a shot was fired.
+			StartCoroutine("DoFireCount");
+		}
 	}
 
 	public override void DisableElements ()
