@@ -40,8 +40,8 @@ public class BuddyBalls_Cyan : BuddyBall_Base {
 	}
 	
 	public override void AddBuddyBall_2() {
-		// Unlike the Yellow manager, level 2 does not call level 1, so starting at level 2 leaves
-		// orb A off.
+		// Like the Yellow manager, level 2 brings in orb A too when it is not already active.
+		if(!gotBB_A) AddBuddyBall_1();
 		gotBB_B = true;
 		
 		buddyBall_B.GetComponent<Sattelite_movement_V2>().TriggerSattelite(buddyBall_B_FlankPos);
