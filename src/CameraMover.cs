@@ -107,7 +107,7 @@ public class CameraMover : MonoBehaviour {
             }
 
             //Fade The background out of the scene!
-            if (this.transform.position.x >= scrollToPos.x - parallaxFade_Stages[parallaxFade_Index]) {
+            if (parallaxFade_Index < parallaxFade_Stages.Length && this.transform.position.x >= scrollToPos.x - parallaxFade_Stages[parallaxFade_Index]) {
                 FadeParallax(parallaxFade_Index);
                 parallaxFade_Index++;
             }

@@ -208,6 +208,21 @@ public class LevelTests : EngineTest
         Assert.Empty(Engine.Errors);
     }
 
+    /// <summary>The fade stages can all be passed before the stop; the scroll still ends the level.</summary>
+    [Fact]
+    public void LevelWhoseLastFadeStageLiesBeforeTheStopStillEnds()
+    {
+        StartLevel(cp => { cp.planetToPlay = 3; cp.randSeed = 10; cp.difficultyModifier = 1; },
+            new[] { Section("Middle_0"), Section("Middle_1"), Section("Middle_2") });
+        Assert.True(Engine.RunUntil(() => GameObject.Find("CameraMoveGroup"), 600));
+        CameraMover cam = GameObject.Find("CameraMoveGroup").GetComponent<CameraMover>();
+        cam.parallaxFade_Stages = new[] { 192f, 128f, 64f, 32f };
+
+        Assert.True(Engine.RunUntil(() => cam.endLevel, 60 * 60));
+        Assert.All(GameObject.FindGameObjectsWithTag("ParallaxTile"), t => Assert.Equal(0f, t.GetComponent<SpriteRenderer>().color.a));
+        Assert.Empty(Engine.Errors);
+    }
+
     [Fact]
     public void DestroyedIdolIsRecordedAndTheWarpGateEndsTheLevelIntoTheDebrief()
     {
