@@ -5,6 +5,7 @@ public class CircleBarrierWeakPoint : MonoBehaviour {
     public GameObject parentScriptObject;
     public int health = 1;
     public Sprite flashFrame;
+    private Sprite oldSprite;
 
     private void Start() {
     }
@@ -53,7 +54,9 @@ public class CircleBarrierWeakPoint : MonoBehaviour {
     }
 
     private IEnumerator FlashFrame() {
-        Sprite oldSprite = gameObject.GetComponent<SpriteRenderer>().sprite;
+        if (gameObject.GetComponent<SpriteRenderer>().sprite != flashFrame) {
+            oldSprite = gameObject.GetComponent<SpriteRenderer>().sprite;
+        }
         gameObject.GetComponent<SpriteRenderer>().sprite = flashFrame;
         yield return new WaitForSeconds(0.05f);
         gameObject.GetComponent<SpriteRenderer>().sprite = oldSprite;
