@@ -110,6 +110,7 @@ public class Coral_BubbSnakeSegment : SnakeBodySegment
 		
 		// Stopping by name only affects a coroutine that was started by name.
 		StopCoroutine("EnemyFiring");
+		StopCoroutine("FlashFrame");
 
 		Instantiate(fishyLeft,transform.position,fishyLeft.transform.rotation);
 		Instantiate(fishyRight,transform.position,fishyRight.transform.rotation);
