@@ -11,6 +11,7 @@ public class FloatDown_Spawner : MonoBehaviour {
 	public float spawnRate = 1f;
 
 	GameObject camMover;
+	float lastCamX;
 	public GameObject floaterProto;
 
 	public bool canBeStrippedForDifficulty = true;
@@ -29,6 +30,7 @@ public class FloatDown_Spawner : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		camMover = GameObject.Find("CameraMoveGroup");
+		lastCamX = camMover.transform.position.x;
 		if(remotelyTriggered==false){
 			float width =  transform.localScale.x;
 			// Trigger point sits 144 units plus half the width left of centre; off point mirrors
@@ -41,17 +43,21 @@ public class FloatDown_Spawner : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		if(triggered==false && remotelyTriggered==false) {
-			// Compares truncated ints, so the camera must pass through that whole unit on some
-			// frame or this never fires.
-			if((int)camMover.transform.position.x == (int)triggerX){
+			// Fires on a truncated int match, or when the camera crossed the point since last frame.
+			if(Reached(camMover.transform.position.x, triggerX)){
 				TriggerEnemy();
 			}
 		}
 		if(triggered==true){
-			if((int)camMover.transform.position.x == (int)offX){
+			if(Reached(camMover.transform.position.x, offX)){
 				Destroy(gameObject);
 			}
 		}
+		lastCamX = camMover.transform.position.x;
+	}
+
+	private bool Reached (float camX, float target) {
+		return (int)camX == (int)target || (lastCamX < target) != (camX < target);
 	}
 
 	public void TriggerEnemy () {
