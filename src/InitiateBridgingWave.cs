@@ -22,7 +22,7 @@ public class InitiateBridgingWave : MonoBehaviour {
 			foreach (Transform child in children)
 			{
 				//don't include position marker gameobjects
-				if (child.gameObject.layer != LayerMask.NameToLayer("ChildPosMarker"))
+				if (child.parent == enemiesGroup.transform && child.gameObject.layer != LayerMask.NameToLayer("ChildPosMarker"))
 				{
 					// Reparenting to the scroller keeps enemies alive and moving after this
 					// section is destroyed; position marker children stay behind.
