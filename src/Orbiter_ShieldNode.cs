@@ -198,6 +198,10 @@ public class Orbiter_ShieldNode : MonoBehaviour
 
     public void ReduceHealth(int damageAmount)
     {
+        if (health <= 0)
+        {
+            return;
+        }
         health = health - damageAmount;
         if (health <= 0)
         {
