@@ -318,9 +318,14 @@ public class P_Missile_Base : P_Missile_Root
 				{
 					Vector3 nextMove = this.movePatternTableVectorValues[ (int)movePatternTable[ opAdd ] ];
 
-					// A following direction code (or x_1) has x of 1 or less, so the index moves
-					// on by one; a larger count holds the current direction.
-					if( (int)nextMove.x <= 1 )
+					// A following x_1 is skipped along with the current direction; a following
+					// direction code has x of 1 or less, so the index moves on by one; a larger
+					// count holds the current direction.
+					if( movePatternTable[ opAdd ] == MoveOpts.x_1 )
+					{
+						AdvanceMovementTableIndex(2);
+					}
+					else if( (int)nextMove.x <= 1 )
 					{
 						AdvanceMovementTableIndex(1);
 					}
