@@ -115,8 +115,8 @@ public class PlayerBullet_ElectricArc : BulletTest
 	{
 		float distance = Vector3.Distance(start, end);
 		// One marker per 24 units; 100 units gives 4 sections and 3 jittered midpoints. Under 24
-		// units numMarkers is 0, extraMarkers becomes -1 and the array size drops to 1.
-		int numMarkers = (int)(distance / 24);
+		// units numMarkers is kept at 1, so the array still holds start and end.
+		int numMarkers = Mathf.Max(1, (int)(distance / 24));
 		int extraMarkers = numMarkers - 1;
 		
 		markerList = new Vector3[2 + extraMarkers];

@@ -12,6 +12,7 @@ namespace UnityEngine
         public static float Abs(float f) => Math.Abs(f);
         public static int Abs(int value) => Math.Abs(value);
         public static int Min(int a, int b) => a < b ? a : b;
+        public static int Max(int a, int b) => a > b ? a : b;
         public static float Atan2(float y, float x) => (float)Math.Atan2(y, x);
         // Halves go to the even neighbour (Math.Round), as in Unity.
         public static float Round(float f) => (float)Math.Round(f);
