@@ -14,4 +14,9 @@ public class TestScript: MonoBehaviour {
 			return instance5;
 		}
 	}	
+
+	private void Awake()
+	{
+		instance5 = this;
+	}
 }
