@@ -10,6 +10,7 @@ public class WarpGate : MonoBehaviour {
 
 	Color[] colFade;
 	int fadeIndex;
+	bool exitStarted;
 
 	public bool safelyOutLevel;
 	public GameObject zog_Lost;
@@ -158,10 +159,15 @@ public class WarpGate : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Any collider entering the trigger starts the exit, with no tag check, and it can run again
-	/// on each later entry.
+	/// Any collider entering the trigger starts the exit, with no tag check; later entries are
+	/// ignored once it has started.
 	/// </summary>
 	public virtual void OnTriggerEnter2D(Collider2D col){
+		
+		if(exitStarted){
+			return;
+		}
+		exitStarted = true;
 		
 		safelyOutLevel = true;
 		
