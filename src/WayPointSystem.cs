@@ -26,6 +26,8 @@ public class WayPointSystem : WayPointSystem_Base {
 
 	Vector3 currentTarget;
 
+	bool haltedBeforeMove;
+
 
 	/// <summary>
 	/// A path halted by an attack restarts once the parent is no longer attacking.
@@ -33,7 +35,12 @@ public class WayPointSystem : WayPointSystem_Base {
 	void Update () {
 		if(stateIndex == StIndx.Stopped && enemyParent.GetComponent<Spline_Enemy>().stateIndex != Spline_Enemy.StIndx.PerformingAttack){
 
-			HeadToNextWaypoint();
+			if(haltedBeforeMove){
+				haltedBeforeMove = false;
+				MoveToNextWaypoint();
+			}else{
+				HeadToNextWaypoint();
+			}
 		}
 	}
 	
@@ -150,6 +157,7 @@ public class WayPointSystem : WayPointSystem_Base {
 				iTween.MoveTo(realPos, iTween.Hash("position", waypoints[waypointIndex].transform.position + offSet, "easeType", "linear", "time", variableSpeed, "oncomplete", "WaypointReached", "onCompleteTarget", gameObject));
 				}else{
 				stateIndex = StIndx.Stopped;
+				haltedBeforeMove = true;
 				
 				}
 				}else{
@@ -161,7 +169,7 @@ public class WayPointSystem : WayPointSystem_Base {
 	public override void PauseImmediate(){
 		
 		stateIndex = StIndx.Stopped;
-		iTween.StopByName("RealPos_Boss");
+		iTween.Stop(realPos);
 	}
 	
 	/// <summary>
@@ -169,8 +177,9 @@ public class WayPointSystem : WayPointSystem_Base {
 	/// </summary>
 	public override void ResumeImmediate(){
 		
-		float dist = Vector3.Distance(transform.position, currentTarget);
-		float rotation = Mathf.Atan2(currentTarget.y - transform.position.y, currentTarget.x - transform.position.x) * -180.0f / 3.1415927f;
+		Vector3 pos = realPos.transform.position - offSet;
+		float dist = Vector3.Distance(pos, currentTarget);
+		float rotation = Mathf.Atan2(currentTarget.y - pos.y, currentTarget.x - pos.x) * -180.0f / 3.1415927f;
 		rotation +=112.5f;
 		
 		rotation = rotation % 360.0f;

@@ -3,7 +3,7 @@
 // ease the scripts use) over "time" seconds of Time.deltaTime, then sends "oncomplete" to
 // "onCompleteTarget" (default: the moved object). Hash keys are matched without regard to case.
 // A new MoveTo on an object replaces the move running on it, without that move's oncomplete.
-// StopByName stops the moves given that "name" key (the scripts give no move a name).
+// Stop(target) stops the moves running on the object, without their oncomplete.
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
@@ -12,7 +12,6 @@ public class iTween : MonoBehaviour
 {
 	static readonly List<iTween> tweens = new List<iTween>();
 
-	string tweenName;
 	Vector3 startPos;
 	Vector3 endPos;
 	float duration;
@@ -72,7 +71,6 @@ public class iTween : MonoBehaviour
 		tween.duration = a.ContainsKey("time") ? System.Convert.ToSingle(a["time"]) : 1f;
 		tween.onComplete = a.ContainsKey("oncomplete") ? (string)a["oncomplete"] : null;
 		tween.onCompleteTarget = a.ContainsKey("oncompletetarget") ? (GameObject)a["oncompletetarget"] : target;
-		tween.tweenName = a.ContainsKey("name") ? (string)a["name"] : null;
 		tweens.Add(tween);
 	}
 
@@ -92,14 +90,11 @@ public class iTween : MonoBehaviour
 		}
 	}
 
-	public static void StopByName(string name)
+	public static void Stop(GameObject target)
 	{
-		foreach (iTween tween in new List<iTween>(tweens))
+		foreach (iTween tween in TweensOn(target))
 		{
-			if (tween != null && tween.tweenName == name)
-			{
-				tween.Stop();
-			}
+			tween.Stop();
 		}
 	}
 
