@@ -69,7 +69,8 @@ public class WeakPointManager : MonoBehaviour {
 		
 		// Weak points start one at a time, betweenGap seconds apart, after the intro delay and the
 		// scan delay.
-		for(int i = 0; i < weakPointNum; i++){
+		int startCount = weakPointNum;
+		for(int i = 0; i < startCount; i++){
 			weakPoint[i].GetComponent<BossWeakPoint>().StartWeakPoint();
 			yield return new WaitForSeconds(betweenGap);
 

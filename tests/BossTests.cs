@@ -355,6 +355,23 @@ public class BossTests : EngineTest
         Assert.Empty(Engine.Errors);
     }
 
+    /// <summary>The boss's WeakPointManager with its weak points, hidden until they appear.</summary>
+    static WeakPointManager WeakPoints(Transform boss, params (int, int)[] at)
+    {
+        WeakPointManager weak = Make("WeakPoints", boss).AddComponent<WeakPointManager>();
+        weak.startDelay = weak.scanDelay = 1f;
+        weak.weakPoint = at.Select(p =>
+        {
+            GameObject w = Put(Make("WeakPoint", weak.transform, typeof(SpriteRenderer), typeof(BoxCollider2D), typeof(Animator)), p.Item1, p.Item2);
+            w.GetComponent<BoxCollider2D>().enabled = false;
+            Make("Blackout", w.transform, typeof(SpriteRenderer));
+            BossWeakPoint bw = w.AddComponent<BossWeakPoint>();
+            bw.hit_Impact = bw.explosion = Fx("WeakPointFx");
+            return w;
+        }).ToArray();
+        return weak;
+    }
+
     /// <summary>The older boss, a Boss_Enemy placed in the level: named and introduced when the camera reaches the
     /// end, it animates, follows its waypoint path and attacks at random (pause, lunge, sweep laying mines, exit and
     /// minion storm, cloak); its weak points drop its guard and its orbiting nodes its shield; it dies, the warp gate
@@ -400,17 +417,7 @@ public class BossTests : EngineTest
             Orbiter_ShieldNode node = Engine.Prefab("ShieldNode", typeof(SpriteRenderer), typeof(BoxCollider2D)).AddComponent<Orbiter_ShieldNode>();
             node.directionalSprites = Sprites(9); node.flashFrame = new Sprite(); node.explosion = Fx("NodeExplosion");
             orbiter.orbiter_prefab = node.gameObject; orbiter.startDelay = 1f;
-            WeakPointManager weak = Make("WeakPoints", b.transform).AddComponent<WeakPointManager>();
-            weak.startDelay = weak.scanDelay = 1f;
-            weak.weakPoint = new[] { (-14, 14), (14, 14), (0, -20) }.Select(p =>
-            {
-                GameObject w = Put(Make("WeakPoint", weak.transform, typeof(SpriteRenderer), typeof(BoxCollider2D), typeof(Animator)), p.Item1, p.Item2);
-                w.GetComponent<BoxCollider2D>().enabled = false;
-                Make("Blackout", w.transform, typeof(SpriteRenderer));
-                BossWeakPoint bw = w.AddComponent<BossWeakPoint>();
-                bw.hit_Impact = bw.explosion = Fx("WeakPointFx");
-                return w;
-            }).ToArray();
+            WeakPoints(b.transform, (-14, 14), (14, 14), (0, -20));
         });
 
         Assert.True(Engine.RunUntil(() => boss.triggered, 60 * 5));
@@ -453,5 +460,41 @@ public class BossTests : EngineTest
         Assert.False(boss);
         Assert.Null(GameObject.Find("WayPointSystem"));
         Assert.Empty(Engine.Errors);
+    }
+
+    /// <summary>Weak points start one at a time. The first, shot down by two bullets in one physics step before the
+    /// second has started, counts once; the second still starts, and the guard drops only with it.</summary>
+    [Fact]
+    public void AWeakPointShotDownBeforeTheNextStartsCountsOnceAndTheNextStillStarts()
+    {
+        Level(2, 2, 345, 0, null);
+        Boss_Enemy boss = Make<Boss_Enemy>("Boss", b =>
+        {
+            b.enabled = false;
+            b.gameObject.AddComponent<SpriteRenderer>();
+            b.canBeStrippedForDifficulty = false; b.indestructible = true;
+            WeakPoints(b.transform, (-14, 14), (14, 14));
+        });
+        BossWeakPoint[] weakPoints = boss.GetComponentsInChildren<BossWeakPoint>();
+        boss.triggered = true;
+
+        Assert.True(Engine.RunUntil(() => weakPoints[0].GetComponent<Animator>().triggers.Contains("Appear"), 60 * 5));
+        weakPoints[0].TargetIntroAnimComplete();
+        for (int i = 0; i < 2; i++)
+        {
+            GameObject b = Make("Bullet", typeof(BoxCollider2D), typeof(Rigidbody2D), typeof(PlayerBulletDamage));
+            b.tag = "PlayerBullet";
+            b.layer = LayerMask.NameToLayer("PlayerBullets");
+            b.GetComponent<PlayerBulletDamage>().damageValue = 10;
+            b.transform.position = weakPoints[0].transform.position;
+        }
+        Engine.Frame();
+        Assert.False(weakPoints[0].GetComponent<BoxCollider2D>().enabled);
+        Assert.True(boss.indestructible);
+
+        Assert.True(Engine.RunUntil(() => weakPoints[1].GetComponent<Animator>().triggers.Contains("Appear"), 60 * 3));
+        weakPoints[1].TargetIntroAnimComplete();
+        Assert.True(Engine.RunUntil(() => !weakPoints[1].GetComponent<BoxCollider2D>().enabled || !Shoot(weakPoints[1]), 60 * 10));
+        Assert.False(boss.indestructible);
     }
 }
