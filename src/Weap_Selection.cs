@@ -345,6 +345,7 @@ public class Weap_Selection : MonoBehaviour {
 		// A short pause before selection is allowed, so the press that closed the panel is not
 		// taken as a launch.
 		yield return new WaitForSeconds(0.25f);		
+		buttonPressTime = 0;
 		gameState = GState.WeaponSelection;		
 		allowSelection = true;
 		if(ConquestProgress.useDragger) {
