@@ -670,9 +670,14 @@ public class BasicEnemy : Enemy_Base
                     if (nextIndex < movePatternTable.Length)        // don't go out of bounds
                     {
                         Vector3 nextVect = movePatternTableVectorValues[(int)movePatternTable[nextIndex]];
+                        // A following x_1 is skipped along with this direction.
+                        if (movePatternTable[nextIndex] == MoveOpts.x_1)
+                        {
+                            AdvanceMovementTableIndex(2);
+                        }
                         // Directions have x in -1..1 and fall here, as does a following trigger,
                         // so the index advances by one.
-                        if ((int)nextVect.x <= 1 || (int)nextVect.x == 99)  // no repeat - move on
+                        else if ((int)nextVect.x <= 1 || (int)nextVect.x == 99)  // no repeat - move on
                         {
                             AdvanceMovementTableIndex(1);
                         }
