@@ -67,8 +67,7 @@ public class BuddyBallManager_Green : BuddyBall_Base {
 		buddyBall_B.GetComponent<BoxCollider2D>().enabled = true;
 		buddyBall_B.GetComponent<BuddyBall_Green>().ToggleTrailVisiblity(true);
 		
-		// Trail length is added per level and the higher levels do not undo what earlier levels
-		// added, so the totals depend on which levels ran before.
+		// Each level's AddTrail replaces the trail an earlier level built with one of its own length.
 		buddyBall_A.GetComponent<BuddyBall_Green>().AddTrail(4);
 		buddyBall_B.GetComponent<BuddyBall_Green>().AddTrail(4);
 		

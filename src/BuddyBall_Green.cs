@@ -52,6 +52,10 @@ public class BuddyBall_Green : BB_Proto_Base {
 		//SPAWN TRAIL
 		yield return 0;
 		
+		// The trail of an earlier level is removed before the new one is built.
+		for(int a = 0; a < chainSize; a++) {
+			Destroy(shipTrail[a]);
+		}
 		chainSize = size;
 		ship = this.gameObject;
 		shipTrail = new GameObject[size];
