@@ -136,9 +136,9 @@ public class HomingObject : Enemy_Base {
 		float bot = camMover.transform.position.y - 96;
 		
 		if (stateIndex == StIndx.WaitingToTrigger && triggeredByDistance) {
-			// Compares truncated x values, so a camera that skips over triggerX in one frame never
-			// triggers this enemy.
-			if ((int)camMover.transform.position.x == (int)triggerX) {
+			// Compares truncated x values; a camera that skips over triggerX in one frame still
+			// triggers this enemy, as in BasicEnemy.
+			if ((int)camMover.transform.position.x >= (int)triggerX) {
 				TriggerEnemy();
 			}
 		}
