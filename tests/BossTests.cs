@@ -6,7 +6,7 @@ using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
 
-/// <summary>J12 bosses: the boss BossBuilder builds at the level's end (placed by Level_Builder, which the camera
+/// <summary>Bosses: the boss BossBuilder builds at the level's end (placed by Level_Builder, which the camera
 /// reaches), and the older Spline_Enemy boss, Boss_Enemy.</summary>
 public class BossTests : EngineTest
 {
@@ -176,7 +176,7 @@ public class BossTests : EngineTest
 
     /// <summary>The ship shoots the soft spots' weapons and the opened soft spots until the shell breaks, then the
     /// boss until it dies; a straggling enemy is finished off, the warp gate opens and the ship leaves through it
-    /// (WarpGate's own part, J13). Returns the medals given.</summary>
+    /// (WarpGate's own part of the level end). Returns the medals given.</summary>
     List<int> FightToTheWarpGate()
     {
         GameObject straggler = (GameObject)Object.Instantiate(gun, new Vector3(200f, 20f, 0f), Quaternion.identity);

@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>J2 front-end menu, J3 campaign save slots, J21 web-site lock.</summary>
+/// <summary>The front-end menu, the campaign save slots and the web-site lock.</summary>
 public class FrontEndTests : EngineTest
 {
     public FrontEndTests() { NewRun(); }

@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>J17: HSController posts to the stand-in score server on 127.0.0.1, the leaderboard group shows the table.</summary>
+/// <summary>High scores: HSController posts to the stand-in score server on 127.0.0.1, the leaderboard group shows the table.</summary>
 public class HighScoreTests : EngineTest
 {
     readonly ScoreServer server = new ScoreServer();

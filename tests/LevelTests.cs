@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>A level started from group 2 (J8) and its end (J13).</summary>
+/// <summary>A level started from group 2, built and scrolled, and its end.</summary>
 public class LevelTests : EngineTest
 {
     static readonly Sprite Dot = new Sprite();

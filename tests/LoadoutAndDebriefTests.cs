@@ -5,7 +5,7 @@ using Object = UnityEngine.Object;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>J7 loadout bay (group 1) and J14 debrief and shop (group 3), each spawned by ConquestProgress.SpawnNewScene
+/// <summary>The loadout bay (group 1) and the debrief and shop (group 3), each spawned by ConquestProgress.SpawnNewScene
 /// as the tactical map and the level do, and driven by keys through Input_Manager.</summary>
 public class LoadoutAndDebriefTests : EngineTest
 {
@@ -189,7 +189,7 @@ public class LoadoutAndDebriefTests : EngineTest
 
     static int Count(string name) { return Object.FindObjectsOfType<GameObject>().Count(g => g.name == name); }
 
-    // ---- J7 ----
+    // ---- Loadout bay ----
 
     static ConquestProgress LoadoutProgress(Action<ConquestProgress> more = null)
     {
@@ -318,7 +318,7 @@ public class LoadoutAndDebriefTests : EngineTest
         Assert.Empty(Engine.Errors);
     }
 
-    // ---- J14 ----
+    // ---- Debrief and shop ----
 
     static ConquestProgress DebriefProgress(Action<ConquestProgress> more)
     {

@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>The player ship in a minimal level (J9) and the weapons it adds (J10).</summary>
+/// <summary>The player ship in a minimal level and the weapons it adds (missiles, buddy balls, probes).</summary>
 public class ShipTests : EngineTest
 {
     readonly bool dragger = ConquestProgress.useDragger, smooth = ConquestProgress.smoothMode;
@@ -201,7 +201,7 @@ public class ShipTests : EngineTest
 
     static int Count(string name) { return UnityEngine.Object.FindObjectsOfType<GameObject>().Count(g => g.name == name); }
 
-    // ---- J9 ----
+    // ---- Player ship and perks ----
 
     [Fact]
     public void ShipMovesFiresCollectsTokensBuysFromTheBarAndDiesWhenHit()
@@ -292,7 +292,7 @@ public class ShipTests : EngineTest
         Assert.Empty(Engine.Errors);
     }
 
-    // ---- J10 ----
+    // ---- Missiles, buddy balls, probes ----
 
     [Fact]
     public void MissileBuddyBallAtPlusAndProbeReachAnEnemyThroughTheShip()

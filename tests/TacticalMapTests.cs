@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>J5 tactical map and J6 z-mail: group 0 spawned by ConquestProgress.SpawnNewScene(0).</summary>
+/// <summary>The tactical map and z-mail: group 0 spawned by ConquestProgress.SpawnNewScene(0).</summary>
 public class TacticalMapTests : EngineTest
 {
     ConquestProgress cp;

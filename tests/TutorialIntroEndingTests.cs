@@ -5,7 +5,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>J15 tutorial (group 4), J16 new-game intro (group 6), J18 game complete (scene "GameComplete").</summary>
+/// <summary>The tutorial (group 4), the new-game intro (group 6) and game complete (scene "GameComplete").</summary>
 public class TutorialIntroEndingTests : EngineTest
 {
     public TutorialIntroEndingTests()
