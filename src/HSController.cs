@@ -8,7 +8,7 @@ using UnityEngine.UI;
 public class HSController : MonoBehaviour
 {
 
-    private static HSController instance6;
+    private static HSController instance;
     public string uniqueID;
     public string name3;
     private int score;
@@ -21,7 +21,7 @@ public class HSController : MonoBehaviour
 
     public static HSController Instance
     {
-        get { return instance6; }
+        get { return instance; }
     }
 
     private string secretKey = "YOUR_SECRET_KEY";
@@ -35,9 +35,9 @@ public class HSController : MonoBehaviour
     void Awake()
     {
         DontDestroyOnLoad(gameObject);
-        if (instance6 == null)
-            instance6 = this;
-        else if (instance6 != this)
+        if (instance == null)
+            instance = this;
+        else if (instance != this)
         {
             Destroy(gameObject);
             return;

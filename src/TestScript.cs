@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class TestScript: MonoBehaviour {
 
-	private static TestScript instance5;
+	private static TestScript instance;
 	public string UniqueID;
 	public string Name;
 	public int Score;
@@ -11,12 +11,12 @@ public class TestScript: MonoBehaviour {
 	{
 		get
 		{
-			return instance5;
+			return instance;
 		}
 	}	
 
 	private void Awake()
 	{
-		instance5 = this;
+		instance = this;
 	}
 }
