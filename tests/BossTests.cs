@@ -356,7 +356,7 @@ public class BossTests : EngineTest
     }
 
     /// <summary>The boss's WeakPointManager with its weak points, hidden until they appear.</summary>
-    static WeakPointManager WeakPoints(Transform boss, params (int, int)[] at)
+    static void WeakPoints(Transform boss, params (int, int)[] at)
     {
         WeakPointManager weak = Make("WeakPoints", boss).AddComponent<WeakPointManager>();
         weak.startDelay = weak.scanDelay = 1f;
@@ -369,7 +369,6 @@ public class BossTests : EngineTest
             bw.hit_Impact = bw.explosion = Fx("WeakPointFx");
             return w;
         }).ToArray();
-        return weak;
     }
 
     /// <summary>The older boss, a Boss_Enemy placed in the level: named and introduced when the camera reaches the
