@@ -60,10 +60,7 @@ public class iTween : MonoBehaviour
 		}
 
 		// The new move replaces any move running on the same object.
-		foreach (iTween old in TweensOn(target))
-		{
-			old.Stop();
-		}
+		Stop(target);
 
 		iTween tween = target.AddComponent<iTween>();
 		tween.startPos = target.transform.position;
