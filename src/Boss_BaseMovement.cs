@@ -120,8 +120,7 @@ public class Boss_BaseMovement : MonoBehaviour
 		numTurretsPerLevel[9] = 6;
 
 		// This count must not exceed the five attack kinds, since each draw passes storedRand to
-		// keep the numbers from repeating. Difficulty values outside 0 to 9 leave the count at 0,
-		// and so does difficulty 3, which leaves the boss with no attacks.
+		// keep the numbers from repeating. Difficulty values outside 0 to 9 leave the count at 0.
 		int numAttackOptions = 0;
 		switch(difficulty)
 		{
@@ -129,7 +128,7 @@ public class Boss_BaseMovement : MonoBehaviour
 		case 1:	numAttackOptions = 2;	break;
 		case 2:	numAttackOptions = 4;	break;
 
-		case 3:	numAttackOptions = 0;	break;
+		case 3:	numAttackOptions = 1;	break;
 		case 4:	numAttackOptions = 1;	break;
 		case 5:	numAttackOptions = 2;	break;
 		case 6:	numAttackOptions = 2;	break;

@@ -1083,11 +1083,11 @@ public class Spline_Enemy : Enemy_Base {
 				GameObject followIt;
 				
 				if (followerProto.Length == 0) {
-					// copy of this object itself
+					// copy of this object itself; isFollower is set while it is copied, so the clone's
+					// Awake already skips scaling the values it copies, which are scaled already.
+					isFollower = true;
 					followIt = Instantiate (gameObject, newPos, transform.rotation) as GameObject;
-					// isFollower is set after Instantiate, and the clone's Awake has already run
-					// by then, so difficulty handling in Awake may already have applied.
-					followIt.GetComponent<Spline_Enemy>().isFollower = true;
+					isFollower = false;
 				} else {
 					// random selection from the proto ships
 					int rand = UnityEngine.Random.Range(0, followerProto.Length);

@@ -277,7 +277,7 @@ public class BossTests : EngineTest
     public void NameShellLayoutWaypointsAndAttacksFollowPlanetAndDifficulty()
     {
         string[] grades = "INFANT DIMINUTIVE BASEBORN DEMOTIC WILDCAT VANQUISHER BRUTUS TITANICUS REX EXEMPLAR".Split(' ');
-        int[] attacks = { 1, 2, 4, 0, 1, 2, 2, 3, 4, 5 };
+        int[] attacks = { 1, 2, 4, 1, 1, 2, 2, 3, 4, 5 };
         for (int d = 0; d < 10; d++)
         {
             Engine.Reset();

@@ -200,9 +200,16 @@ public class EnemyTests : EngineTest
         Assert.Equal(0.92f, kept.fireFrequency, 4);
         BasicEnemy basic = enemies.OfType<BasicEnemy>().First(e => e != null);
         Assert.Equal(22, basic.health);
-        Spline_Enemy spline = Enemy<Spline_Enemy>("S", 200f, 100f, e => { e.canBeStrippedForDifficulty = false; e.health = 10; e.triggerDist = 1000f; });
+        Spline_Enemy spline = Enemy<Spline_Enemy>("S", 200f, 100f, e => { e.canBeStrippedForDifficulty = false; e.health = 10; e.triggerDist = 1000f; e.followers = 1; e.animFrame = Frames(9); });
         Assert.Equal(15, spline.health);
         Assert.Equal(0.92f, spline.fireFrequency, 4);
+
+        // A follower cloned from a triggered spline enemy keeps its scaled values, not scaled twice.
+        spline.TriggerEnemy();
+        Spline_Enemy follower = UnityEngine.Object.FindObjectsOfType<Spline_Enemy>().Single(e => e.isFollower);
+        Assert.Equal(15, follower.health);
+        Assert.Equal(0.92f, follower.fireFrequency, 4);
+        Assert.False(spline.isFollower);
         Assert.Empty(Engine.Errors);
     }
 
